@@ -1,0 +1,7 @@
+using LorvaTor;
+
+/// <summary>
+/// Empty concrete remote settings type.
+/// </summary>
+public class GameRemoteSettings : GameRemoteSettingsBase
+{}

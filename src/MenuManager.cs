@@ -1,0 +1,8 @@
+using LorvaTor;
+using UnityEngine;
+
+/// <summary>
+/// Empty concrete menu manager.
+/// </summary>
+public class MenuManager : MenuManagerBase
+{}

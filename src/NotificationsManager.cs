@@ -1,0 +1,14 @@
+using LorvaTor;
+using Unity.Notifications.Android;
+using UnityEngine;
+
+/// <summary>
+/// Android notifications manager; the override only calls the base.
+/// </summary>
+public class NotificationsManager : NotificationsManagerBase
+{
+    public override void OnInit_AppLaunch()
+	{
+		base.OnInit_AppLaunch();
+	}
+}

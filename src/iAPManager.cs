@@ -1,0 +1,8 @@
+using LorvaTor;
+using UnityEngine.Purchasing;
+
+/// <summary>
+/// Empty concrete in-app purchase manager.
+/// </summary>
+public class iAPManager : iAPManagerBase
+{}
