@@ -48,6 +48,7 @@ public class ContinueMenu : CanvasBase
         // Stops the countdown so it cannot decline on its own while the video plays.
         m_IsUpdate = false;
 
+        Mediator.Instance.LogContinueYes();
         Mediator.Instance.ShowRewardVideo("revive", rewardVideoSuccess);
         UserDataManager.Instance.ButtonClick("ButtonContinueYes");
     }
@@ -56,6 +57,7 @@ public class ContinueMenu : CanvasBase
     {
         m_IsUpdate = false;
 
+        Mediator.Instance.LogContinueNo();
         UserDataManager.Instance.ButtonClick("ButtonContinueNo");
         Time.timeScale = 1;
 

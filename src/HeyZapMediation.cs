@@ -6,7 +6,6 @@ using Sirenix.Utilities;
 using LorvaTor;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 
 /// <summary>
 /// Wraps the Heyzap SDK; most calls are skipped in the editor, and availability checks there always

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public static class MKTransformExtensions
 {
-    public static Transform Search(this Transform i_Target, string i_Name)
+    public static Transform FindDeepChild(this Transform i_Target, string i_Name)
     {
         if (i_Target.name == i_Name)
         {
@@ -11,7 +11,7 @@ public static class MKTransformExtensions
         
         for (int i = 0; i < i_Target.childCount; i++)
         {
-            var result = Search(i_Target.GetChild(i), i_Name);
+            var result = FindDeepChild(i_Target.GetChild(i), i_Name);
             if (result != null)
             {
                 return result;
@@ -25,7 +25,7 @@ public static class MKTransformExtensions
     /// In edit mode DestroyImmediate removes children right away, so the loop always takes index 0;
     /// in play mode Destroy is deferred, so indices stay valid while iterating.
     /// </summary>
-    public static void RemoveAllChild(Transform i_Transform)
+    public static void RemoveAllChild(this Transform i_Transform)
     {
 	    if (!Application.isPlaying)
 	    {

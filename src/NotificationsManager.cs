@@ -1,5 +1,4 @@
 using LorvaTor;
-using Unity.Notifications.Android;
 using UnityEngine;
 
 /// <summary>

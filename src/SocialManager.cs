@@ -1,5 +1,4 @@
 using LorvaTor;
-using Facebook.Unity;
 using UnityEngine;
 
 /// <summary>

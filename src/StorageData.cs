@@ -1,4 +1,3 @@
-using CielaSpike;
 using LorvaTor;
 using Sirenix.Serialization;
 using UnityEngine;

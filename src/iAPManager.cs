@@ -1,5 +1,4 @@
 using LorvaTor;
-using UnityEngine.Purchasing;
 
 /// <summary>
 /// Empty concrete in-app purchase manager.
