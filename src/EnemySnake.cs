@@ -184,10 +184,10 @@ public class EnemySnake : Snake
 	{
 		List<EnemyBox> enemies = new List<EnemyBox>();
 
+		checkNull();
+
 		if (m_Enemies.Count > 0)
 		{
-			checkNull();
-
 			// The nearest wall is the one with the lowest z; blocks within 1 unit of it count as
 			// part of it.
 			EnemyBox bestEnemy = m_Enemies[0];

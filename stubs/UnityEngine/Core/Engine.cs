@@ -35,6 +35,8 @@ namespace UnityEngine
         // ---------------------------------------------------------------- host API
         public static void Reset()
         {
+            // Like quitting: every root gets OnDisable / OnDestroy, so subscriptions unwind.
+            foreach (var g in objects.ToArray()) if (!g.destroyed && g._transform._parent == null) DestroyNow(g);
             foreach (var g in objects) { g.destroyed = true; foreach (var c in g.comps) c.destroyed = true; }
             objects.Clear(); components.Clear(); ticking.Clear(); startQueue.Clear(); colliders.Clear();
             coroutines.Clear(); invokes.Clear(); destroyQueue.Clear(); unloadOps.Clear();
@@ -61,8 +63,11 @@ namespace UnityEngine
             RunDestroys(true); // scenes unloaded between frames go before new loads
             var loads = pendingLoads.ToArray(); pendingLoads.Clear();
             foreach (var l in loads) LoadNow(l.name, l.mode, l.op);
-            var starts = startQueue.ToArray(); startQueue.Clear();
-            foreach (var c in starts) if (c.on && !c.started && !c.destroyed) { c.started = true; Send(c, c.msgs.Start); }
+            while (startQueue.Count > 0) // objects made in a Start get theirs in the same frame
+            {
+                var starts = startQueue.ToArray(); startQueue.Clear();
+                foreach (var c in starts) if (c.on && !c.started && !c.destroyed) { c.started = true; Send(c, c.msgs.Start); }
+            }
             if (Time.timeScale > 0) Tick(m => m.FixedUpdate);
             Triggers();
             Tick(m => m.Update);
