@@ -36,7 +36,7 @@ namespace UnityEngine
         public static void Reset()
         {
             // Like quitting: every root gets OnDisable / OnDestroy, so subscriptions unwind.
-            foreach (var g in objects.ToArray()) if (!g.destroyed && g._transform._parent == null) DestroyNow(g);
+            for (int i = objects.Count - 1; i >= 0; i--) { var g = objects[i]; if (!g.destroyed && g._transform._parent == null) DestroyNow(g); }
             foreach (var g in objects) { g.destroyed = true; foreach (var c in g.comps) c.destroyed = true; }
             objects.Clear(); components.Clear(); ticking.Clear(); startQueue.Clear(); colliders.Clear();
             coroutines.Clear(); invokes.Clear(); destroyQueue.Clear(); unloadOps.Clear();
