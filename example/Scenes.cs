@@ -96,11 +96,11 @@ public static class Scenes
 
         MenuScreen<Screen_Welcome>("Screen_Welcome", p, "Welcome Close Button", (s, panel) =>
         {
-            s.OpenOnStart = false; // the game's own MainMenu is the title screen
             Label("Welcome Text", panel, "Welcome!", 0, 200);
             Btn("Tap To Start Button", panel, s.TapToStart, 0, 0);
             Btn("Settings Button", panel, s.OpenSettings, 0, -120);
             Btn("Quit Button", panel, s.CloseGame, 0, -240);
+            Btn("About Button", panel, () => L.Managers.Instance.Global.Menu.OpenMenuScreen("Screen_About"), 0, -360);
         });
         MenuScreen<Screen_Settings>("Screen_Settings", p, "Settings Close Button", (s, panel) =>
         {
@@ -506,6 +506,7 @@ public static class Scenes
         BuildLevelProgress(hudRoot);
         var fps = Label("FpsText", hudRoot, "", 450, 900);
         fps.gameObject.AddComponent<FpsText>().Text = fps;
+        Btn("Pause Button", hudRoot, () => L.Managers.Instance.Global.Menu.OpenMenuScreen("Screen_Pause"), 450, 800);
         hud.AddComponent<GameMenu>().Root = hudRoot.gameObject;
 
         // Game over: the place table, Restart or Claim by place.
