@@ -90,7 +90,7 @@ public class PathData
         {
             l_Distance += m_Distances[i];
 
-            if (i_Distance < l_Distance)
+            if (i_Distance <= l_Distance)
             {
                 return Vector3.Lerp(m_Positions[i], m_Positions[i + 1], 
                     (i_Distance - (l_Distance - m_Distances[i])) / m_Distances[i]);

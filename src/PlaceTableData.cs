@@ -175,7 +175,7 @@ public class PlaceTableData
                     {
                         l_PlaceInfo = l_PlaceInfoCheck;
                     }
-                    else if (l_PlaceInfoCheck.Snake.transform.position.z > l_PlaceInfo.Snake.transform.position.z)
+                    else if (l_PlaceInfoCheck.DiePlace == l_PlaceInfo.DiePlace && l_PlaceInfoCheck.Snake.transform.position.z > l_PlaceInfo.Snake.transform.position.z)
                     {
                         l_PlaceInfo = l_PlaceInfoCheck;
                     }
