@@ -15,6 +15,9 @@ namespace Heyzap
         internal static bool started;
         static NetworkCallbackListener networkListener;
         static readonly List<Action> pending = new List<Action>();
+        static readonly List<(float Wait, Action Run)> delayed = new List<(float, Action)>();
+        // The SDK's automatic interstitial fetch starts once its mediated networks are up, a moment after Start.
+        const float AutoFetchDelay = 2f;
 
         static HeyzapAds()
         {
@@ -23,10 +26,17 @@ namespace Heyzap
                 Action[] due = pending.ToArray();
                 pending.Clear();
                 foreach (Action a in due) a();
+                for (int i = delayed.Count - 1; i >= 0; i--)
+                {
+                    var d = delayed[i];
+                    if ((d.Wait -= unscaledDt) > 0) { delayed[i] = d; continue; }
+                    delayed.RemoveAt(i);
+                    d.Run();
+                }
             };
             Engine.WorldReset += () =>
             {
-                started = false; networkListener = null; pending.Clear();
+                started = false; networkListener = null; pending.Clear(); delayed.Clear();
             };
         }
 
@@ -38,12 +48,12 @@ namespace Heyzap
 
         public static void SetNetworkCallbackListener(NetworkCallbackListener listener) => networkListener = listener;
 
-        // Interstitials are fetched automatically once the SDK has started.
+        // Interstitials are fetched automatically once the SDK has started (after AutoFetchDelay).
         public static void Start(string publisherId, int options)
         {
             started = true;
             Log($"started, publisher {publisherId}, options {options}");
-            HZInterstitialAd.Fetch();
+            delayed.Add((AutoFetchDelay, HZInterstitialAd.Fetch));
         }
 
         public static void ShowMediationTestSuite() => Log("mediation test suite shown");
