@@ -12,8 +12,7 @@ namespace DG.Tweening
 
     public enum Ease
     {
-        Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic,
-        InBack, OutBack, InOutBack, InBounce, OutBounce, InOutBounce
+        Unset, Linear, InOutSine, OutQuad, InBack, OutBack
     }
 
     public abstract class Tween
@@ -192,41 +191,18 @@ namespace DG.Tweening
 
     internal static class Eases
     {
-        const float C1 = 1.70158f, C2 = C1 * 1.525f, C3 = C1 + 1f;
+        const float C1 = 1.70158f, C3 = C1 + 1f;
 
         internal static float Evaluate(Ease e, float t)
         {
             switch (e)
             {
                 case Ease.Linear: return t;
-                case Ease.InSine: return 1f - MathF.Cos(t * MathF.PI / 2f);
-                case Ease.OutSine: return MathF.Sin(t * MathF.PI / 2f);
                 case Ease.InOutSine: return -(MathF.Cos(MathF.PI * t) - 1f) / 2f;
-                case Ease.InQuad: return t * t;
-                case Ease.InOutQuad: return t < 0.5f ? 2f * t * t : 1f - (2f - 2f * t) * (2f - 2f * t) / 2f;
-                case Ease.InCubic: return t * t * t;
-                case Ease.OutCubic: return 1f - (1f - t) * (1f - t) * (1f - t);
-                case Ease.InOutCubic: return t < 0.5f ? 4f * t * t * t : 1f - MathF.Pow(2f - 2f * t, 3f) / 2f;
                 case Ease.InBack: return C3 * t * t * t - C1 * t * t;
                 case Ease.OutBack: return 1f + C3 * MathF.Pow(t - 1f, 3f) + C1 * MathF.Pow(t - 1f, 2f);
-                case Ease.InOutBack:
-                    return t < 0.5f
-                        ? 4f * t * t * ((C2 + 1f) * 2f * t - C2) / 2f
-                        : (MathF.Pow(2f * t - 2f, 2f) * ((C2 + 1f) * (2f * t - 2f) + C2) + 2f) / 2f;
-                case Ease.InBounce: return 1f - OutBounce(1f - t);
-                case Ease.OutBounce: return OutBounce(t);
-                case Ease.InOutBounce: return t < 0.5f ? (1f - OutBounce(1f - 2f * t)) / 2f : (1f + OutBounce(2f * t - 1f)) / 2f;
                 default: return 1f - (1f - t) * (1f - t); // OutQuad, DOTween's default ease
             }
-        }
-
-        static float OutBounce(float t)
-        {
-            const float n = 7.5625f, d = 2.75f;
-            if (t < 1f / d) return n * t * t;
-            if (t < 2f / d) { t -= 1.5f / d; return n * t * t + 0.75f; }
-            if (t < 2.5f / d) { t -= 2.25f / d; return n * t * t + 0.9375f; }
-            t -= 2.625f / d; return n * t * t + 0.984375f;
         }
     }
 
