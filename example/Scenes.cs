@@ -164,6 +164,8 @@ public static class Scenes
         g.Text = giftText;
         g.Progress = progress;
         g.Glow = glow;
+        g.GiftWaitSeconds = 30f; // a short wait, so a run sees the gift become ready
+        Btn("Gift Button", gift.transform, g.ResetGiftTime, 0, 0);
         refs.AddComponent<HUDRefs>().HUDParent = parent.transform;
     }
 

@@ -34,6 +34,9 @@ public static class ScreenText
         sb.Append("coins: " + (coins != null ? coins.CoinCount.ToString() : "?"));
         if (bar != null)
             sb.Append(F(" | level bar: {0} [{1:0}%] {2}", bar.Left.LevelText.text, BarFill(bar.ProgressBar) * 100, bar.Right.LevelText.text));
+        var gift = Object.FindObjectOfType<Gift>();
+        if (gift != null)
+            sb.Append(F(" | gift: {0}{1}", gift.Text.text, gift.IsGiftReady ? " ready" : ""));
         sb.AppendLine();
 
         foreach (var menu in Object.FindObjectsOfType<CanvasBase>().Where(m => m.Root != null && m.Root.activeInHierarchy))

@@ -433,12 +433,12 @@ public class FrameworkTests : FrameworkWorld
     [Fact]
     public void Gift_CountsDownThenBecomesReadyAndRestartsWhenClaimed()
     {
-        PlayerPrefs.SetString("Gift.LastClaimTicks", DateTime.UtcNow.AddSeconds(5 - 4 * 60 * 60).Ticks.ToString());
-        Boot();
+        PlayerPrefs.SetString("Gift.LastClaimTicks", DateTime.UtcNow.AddSeconds(5 - 30).Ticks.ToString());
+        Boot(); // the scene's gift waits 30 s
         var gift = Find<Gift>();
         Assert.False(gift.IsGiftReady || gift.Glow.enabled);
         Assert.Matches("^00:00:0[345]$", gift.Text.text);
-        Assert.InRange(gift.Progress.fillAmount, 0.999f, 0.99999f);
+        Assert.InRange(gift.Progress.fillAmount, 0.8f, 0.9f);
 
         Engine.Run(5f);
         Assert.True(gift.IsGiftReady && gift.Glow.enabled);
@@ -446,7 +446,7 @@ public class FrameworkTests : FrameworkWorld
 
         gift.ResetGiftTime();
         Assert.False(gift.IsGiftReady || gift.Glow.enabled);
-        Assert.Equal("04:00:00", gift.Text.text);
+        Assert.Equal("00:00:30", gift.Text.text);
     }
 
     [Fact]
