@@ -110,7 +110,6 @@ public class FrameworkTests : FrameworkWorld
 
         string[] core = log.Where(e => !e.Contains("Remote") && e != "P:Loaded" && e != "P:Saved" && e != "P:Changed").ToArray();
         Assert.Equal(new[] { "P:AppLaunch", "P:Loaded Main", "P:Init", "P:CoreAwake", "P:CoreStart" }, core);
-        Assert.True(LifeCycleManager.Instance.IsAppLaunched);
         Assert.NotNull(Find<GameManager>()); // the main scene's race manager
         Assert.Equal(eGameState.Idle, Game.GameState);
         Assert.NotNull(G.HUD.HUDRefs); // set by HUDRefs at init

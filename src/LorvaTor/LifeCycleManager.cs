@@ -21,8 +21,6 @@ namespace LorvaTor
 
         bool m_IsAppLaunched;
 
-        public bool IsAppLaunched => m_IsAppLaunched;
-
         public void Attach(LifeCycleAttacher i_Attacher)
         {
             if (!m_Attached.Add(i_Attacher))

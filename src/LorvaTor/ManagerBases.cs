@@ -41,8 +41,6 @@ namespace LorvaTor
     /// </summary>
     public class iAPManagerBase : LifeCycleAttacher, IInitializationEvents
     {
-        public bool IsInitialized => false;
-
         protected override int GetExecutionOrder()
         {
             return -1500;
