@@ -508,7 +508,7 @@ public static class Scenes
         BuildLevelProgress(hudRoot);
         var fps = Label("FpsText", hudRoot, "", 450, 900);
         fps.gameObject.AddComponent<FpsText>().Text = fps;
-        Btn("Pause Button", hudRoot, () => L.Managers.Instance.Global.Menu.OpenMenuScreen("Screen_Pause"), 450, 800);
+        Btn("Pause Button", hudRoot, () => { L.Managers.Instance.Global.Game.OnGame_Pause(); L.Managers.Instance.Global.Menu.OpenMenuScreen("Screen_Pause"); }, 450, 800);
         hud.AddComponent<GameMenu>().Root = hudRoot.gameObject;
 
         // Game over: the place table, Restart or Claim by place.

@@ -21,8 +21,6 @@ public class IronSourceError
 
     public IronSourceError(int code, string description) { this.code = code; this.description = description; }
 
-    public int getCode() => code;
-    public string getDescription() => description;
     public override string ToString() => $"{code} {description}";
 }
 
@@ -36,9 +34,9 @@ public class IronSourcePlacement
         this.placementName = placementName; this.rewardName = rewardName; this.rewardAmount = rewardAmount;
     }
 
-    public string getPlacementName() => placementName;
-    public string getRewardName() => rewardName;
-    public int getRewardAmount() => rewardAmount;
+    internal string getPlacementName() => placementName;
+    internal string getRewardName() => rewardName;
+    internal int getRewardAmount() => rewardAmount;
 }
 
 public class IronSourceConfig

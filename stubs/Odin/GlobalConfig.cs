@@ -7,9 +7,8 @@ namespace Sirenix.Utilities
 {
     public class GlobalConfigAttribute : Attribute
     {
-        public string AssetPath;
         public bool UseAsset;
-        public GlobalConfigAttribute(string assetPath) { AssetPath = assetPath; }
+        public GlobalConfigAttribute(string assetPath) { }
     }
 
     public abstract class GlobalConfig<T> : ScriptableObject where T : GlobalConfig<T>, new()

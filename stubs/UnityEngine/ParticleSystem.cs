@@ -3,7 +3,6 @@ using System;
 
 namespace UnityEngine
 {
-    public enum ParticleSystemCurveMode { Constant, Curve, TwoCurves, TwoConstants }
 
     public class ParticleSystem : Component
     {
@@ -38,11 +37,9 @@ namespace UnityEngine
         [Serializable]
         public struct MinMaxCurve
         {
-            [SerializeField] ParticleSystemCurveMode m_Mode;
             [SerializeField] float m_ConstantMin, m_ConstantMax;
-            public MinMaxCurve(float constant) { m_Mode = ParticleSystemCurveMode.Constant; m_ConstantMin = 0; m_ConstantMax = constant; }
-            public MinMaxCurve(float min, float max) { m_Mode = ParticleSystemCurveMode.TwoConstants; m_ConstantMin = min; m_ConstantMax = max; }
-            public ParticleSystemCurveMode mode { get => m_Mode; set => m_Mode = value; }
+            public MinMaxCurve(float constant) { m_ConstantMin = 0; m_ConstantMax = constant; }
+            public MinMaxCurve(float min, float max) { m_ConstantMin = min; m_ConstantMax = max; }
             public float constant { get => m_ConstantMax; set => m_ConstantMax = value; }
             public float constantMin { get => m_ConstantMin; set => m_ConstantMin = value; }
             public float constantMax { get => m_ConstantMax; set => m_ConstantMax = value; }

@@ -18,7 +18,7 @@ namespace UnityEngine
         bool m_OwnsMaterial;
 
         public bool enabled { get => m_Enabled; set => m_Enabled = value; }
-        public Material sharedMaterial { get => m_SharedMaterial; set { m_SharedMaterial = value; m_OwnsMaterial = false; } }
+        internal Material sharedMaterial { get => m_SharedMaterial; set { m_SharedMaterial = value; m_OwnsMaterial = false; } }
         // As in Unity: the first access gives this renderer its own copy of the shared material.
         public Material material
         {
@@ -45,37 +45,14 @@ namespace UnityEngine
         public Color color { get => m_Color; set => m_Color = value; }
     }
 
-    // Records its transform's position every frame while enabled; points older than m_Time seconds fall off.
+    // Plain data: the trail colours the game sets; nothing is drawn.
     public class TrailRenderer : Renderer
     {
-        static readonly List<TrailRenderer> s_Live = new List<TrailRenderer>();
-
-        static TrailRenderer()
-        {
-            Engine.FrameTick += (dt, unscaledDt) =>
-            {
-                s_Live.RemoveAll(t => t == null);
-                foreach (TrailRenderer t in s_Live) t.Record();
-            };
-            Engine.WorldReset += s_Live.Clear;
-        }
-
-        [SerializeField] float m_Time = 5f;
         [SerializeField] Color m_StartColor = Color.white, m_EndColor = Color.white;
-        readonly List<(Vector3 position, float time)> m_Points = new List<(Vector3, float)>();
-
-        public TrailRenderer() { s_Live.Add(this); }
 
         public Color startColor { get => m_StartColor; set => m_StartColor = value; }
         public Color endColor { get => m_EndColor; set => m_EndColor = value; }
-        public int positionCount => m_Points.Count;
-        public void Clear() => m_Points.Clear();
-
-        void Record()
-        {
-            m_Points.RemoveAll(p => Time.time - p.time > m_Time);
-            if (enabled && gameObject.activeInHierarchy) m_Points.Add((transform.position, Time.time));
-        }
+        public void Clear() { } // no trail is drawn here, so there are no points to drop
     }
 
     public class MeshFilter : Component

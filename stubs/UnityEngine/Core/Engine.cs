@@ -54,7 +54,7 @@ namespace UnityEngine
         public static GameObject CreatePrefab(string name) => new GameObject(name) { sceneData = null, isPrefab = true };
         public static void SetPointer(Vector3 position, bool down) => Input.SetPointer(position, down);
         public static void PressKey(KeyCode key) => Input.PressKey(key);
-        public static void SetScreen(int width, int height) { Screen.width = width; Screen.height = height; }
+        internal static void SetScreen(int width, int height) { Screen.width = width; Screen.height = height; }
 
         public static void Step()
         {

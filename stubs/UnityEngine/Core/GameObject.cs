@@ -45,9 +45,8 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component AddComponent(Type type)
         {
-            foreach (var attr in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var f in attr.GetType().GetFields())
-                    if (f.GetValue(attr) is Type req && !req.IsAbstract && GetComponent(req) == null) AddComponent(req);
+            foreach (RequireComponent attr in type.GetCustomAttributes(typeof(RequireComponent), true))
+                if (!attr.m_Type0.IsAbstract && GetComponent(attr.m_Type0) == null) AddComponent(attr.m_Type0);
             if (type == typeof(RectTransform) && _transform is not RectTransform) return Engine.MakeRect(this);
             if (typeof(Transform).IsAssignableFrom(type)) return _transform;
             var c = (Component)Engine.New(type);
@@ -58,7 +57,6 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) { foreach (var c in comps) if (type.IsInstanceOfType(c) && !c.destroyed) return c; return null; }
         public T GetComponent<T>() { foreach (var c in comps) if (c is T t && !c.destroyed) return t; return default; }
-        public T GetComponentInChildren<T>(bool includeInactive = false) { var a = GetComponentsInChildren<T>(includeInactive); return a.Length > 0 ? a[0] : default; }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var l = new List<T>();
@@ -85,7 +83,6 @@ namespace UnityEngine
         public bool CompareTag(string tag) => go.CompareTag(tag);
         public Component GetComponent(Type type) => go.GetComponent(type);
         public T GetComponent<T>() => go.GetComponent<T>();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
     }
 
@@ -103,7 +100,7 @@ namespace UnityEngine
                 else if (on) { on = false; Engine.Send(this, msgs.OnDisable); }
             }
         }
-        public bool isActiveAndEnabled => on;
+        internal bool isActiveAndEnabled => on;
     }
 
     public class Camera : Behaviour

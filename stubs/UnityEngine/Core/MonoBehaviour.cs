@@ -23,7 +23,6 @@ namespace UnityEngine
         }
         public void StopCoroutine(IEnumerator routine) { foreach (var c in Engine.coroutines) if (c.owner == this && c.root == routine) c.done = true; }
         public void StopCoroutine(Coroutine routine) { if (routine != null && routine.owner == this) routine.done = true; }
-        public void StopAllCoroutines() { foreach (var c in Engine.coroutines) if (c.owner == this) c.done = true; }
 
         public void Invoke(string methodName, float time) =>
             Engine.invokes.Add(new Engine.InvokeEntry { owner = this, method = methodName, due = Time.timeD + time });

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
-using System.Text.Json.Serialization;
 
 namespace UnityEngine
 {
@@ -13,12 +12,10 @@ namespace UnityEngine
         sealed class Store
         {
             public Dictionary<string, int> Int { get; set; } = new Dictionary<string, int>();
-            public Dictionary<string, float> Float { get; set; } = new Dictionary<string, float>();
             public Dictionary<string, string> String { get; set; } = new Dictionary<string, string>();
         }
 
-        static readonly JsonSerializerOptions options = new JsonSerializerOptions
-        { WriteIndented = true, NumberHandling = JsonNumberHandling.AllowNamedFloatingPointLiterals };
+        static readonly JsonSerializerOptions options = new JsonSerializerOptions { WriteIndented = true };
         static Store store;
         static string path;
 
@@ -36,25 +33,20 @@ namespace UnityEngine
         }
 
         internal static void Reload() => store = null;
-        public static void Save() { var d = Data; File.WriteAllText(path, JsonSerializer.Serialize(d, options)); }
+        static void Save() { var d = Data; File.WriteAllText(path, JsonSerializer.Serialize(d, options)); }
 
         static void Set<T>(Dictionary<string, T> dict, string key, T value)
         {
             var d = Data;
-            d.Int.Remove(key); d.Float.Remove(key); d.String.Remove(key);
+            d.Int.Remove(key); d.String.Remove(key);
             dict[key] = value;
             Save();
         }
         static T Get<T>(Dictionary<string, T> dict, string key, T defaultValue) => dict.TryGetValue(key, out var v) ? v : defaultValue;
 
         public static void SetInt(string key, int value) => Set(Data.Int, key, value);
-        public static void SetFloat(string key, float value) => Set(Data.Float, key, value);
         public static void SetString(string key, string value) => Set(Data.String, key, value);
         public static int GetInt(string key, int defaultValue = 0) => Get(Data.Int, key, defaultValue);
-        public static float GetFloat(string key, float defaultValue = 0f) => Get(Data.Float, key, defaultValue);
         public static string GetString(string key, string defaultValue = "") => Get(Data.String, key, defaultValue);
-        public static bool HasKey(string key) => Data.Int.ContainsKey(key) || Data.Float.ContainsKey(key) || Data.String.ContainsKey(key);
-        public static void DeleteKey(string key) { var d = Data; if (d.Int.Remove(key) | d.Float.Remove(key) | d.String.Remove(key)) Save(); }
-        public static void DeleteAll() { var d = Data; d.Int.Clear(); d.Float.Clear(); d.String.Clear(); Save(); }
     }
 }

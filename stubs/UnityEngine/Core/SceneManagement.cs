@@ -20,10 +20,7 @@ namespace UnityEngine.SceneManagement
         internal readonly SceneData data;
         internal Scene(SceneData data) { this.data = data; }
         public string name => data?.name;
-        public int buildIndex => data?.buildIndex ?? -1;
-        public bool isLoaded => data != null && data.loaded;
-        public bool IsValid() => isLoaded;
-        public GameObject[] GetRootGameObjects() => Engine.Roots(data).ToArray();
+        internal bool isLoaded => data != null && data.loaded;
         public static bool operator ==(Scene a, Scene b) => a.data == b.data;
         public static bool operator !=(Scene a, Scene b) => a.data != b.data;
         public override bool Equals(object o) => o is Scene s && s.data == data;
@@ -32,7 +29,6 @@ namespace UnityEngine.SceneManagement
 
     public static class SceneManager
     {
-        public static Scene GetActiveScene() => new Scene(Engine.active);
         public static Scene GetSceneByName(string name) => new Scene(Engine.scenes.Find(s => s.name == name));
         public static bool SetActiveScene(Scene scene)
         {

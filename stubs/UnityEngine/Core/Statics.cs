@@ -12,14 +12,12 @@ namespace UnityEngine
         internal static float dt = Step;
         public static float deltaTime => dt;
         public static float unscaledDeltaTime => Step;
-        public static float fixedDeltaTime { get; set; } = Step;
         public static float time => (float)timeD;
-        public static float unscaledTime => (float)unscaledTimeD;
         public static float realtimeSinceStartup => (float)unscaledTimeD;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; internal set; }
 
-        internal static void Reset() { timeD = unscaledTimeD = 0; dt = Step; fixedDeltaTime = Step; timeScale = 1f; frameCount = 0; }
+        internal static void Reset() { timeD = unscaledTimeD = 0; dt = Step; timeScale = 1f; frameCount = 0; }
         internal static void Advance() { frameCount++; dt = Step * timeScale; timeD += dt; unscaledTimeD += Step; }
     }
 
@@ -31,25 +29,22 @@ namespace UnityEngine
     public static class Input
     {
         static Vector3 pointer = Vector3.zero;
-        static bool hostDown, held, pressed, released;
+        static bool hostDown, held;
         static HashSet<KeyCode> queued = new HashSet<KeyCode>(), keys = new HashSet<KeyCode>();
 
         public static Vector3 mousePosition => pointer;
         public static bool GetMouseButton(int button) => button == 0 && held;
-        public static bool GetMouseButtonDown(int button) => button == 0 && pressed;
-        public static bool GetMouseButtonUp(int button) => button == 0 && released;
         public static int touchCount => held ? 1 : 0;
         public static bool GetKeyDown(KeyCode key) => keys.Contains(key);
-        public static bool GetKey(KeyCode key) => keys.Contains(key);
 
         internal static void SetPointer(Vector3 position, bool down) { pointer = position; hostDown = down; }
         internal static void PressKey(KeyCode key) => queued.Add(key);
         internal static void NewFrame()
         {
-            pressed = hostDown && !held; released = !hostDown && held; held = hostDown;
+            held = hostDown;
             (keys, queued) = (queued, keys); queued.Clear();
         }
-        internal static void Reset() { pointer = Vector3.zero; hostDown = held = pressed = released = false; queued.Clear(); keys.Clear(); }
+        internal static void Reset() { pointer = Vector3.zero; hostDown = held = false; queued.Clear(); keys.Clear(); }
     }
 
     public static class Screen
@@ -69,7 +64,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
         public static void LogWarning(object message) => Console.WriteLine("[Warning] " + message);
         public static void LogError(object message) => Console.WriteLine("[Error] " + message);
         public static void LogException(Exception exception) => Console.WriteLine("[Exception] " + exception);
