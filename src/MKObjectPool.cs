@@ -18,16 +18,11 @@ public class MKObjectPool : MKSingletonMB<MKObjectPool>
 	/// </summary>
 	private Dictionary<int, int> m_PrefabIds = new Dictionary<int, int>();
 
-	public GameObject GetObjectForType(GameObject i_Prefab)
-	{
-		return GetObjectForType(i_Prefab, null);
-	}
-
 	/// <summary>
 	/// Takes a free instance of the prefab, skipping ones destroyed meanwhile, or makes a new one
 	/// under i_Parent.
 	/// </summary>
-	public GameObject GetObjectForType(GameObject i_Prefab, Transform i_Parent)
+	public GameObject GetObjectForType(GameObject i_Prefab, Transform i_Parent = null)
 	{
 		List<GameObject> freeObjects;
 		if (m_FreeObjects.TryGetValue(i_Prefab.GetInstanceID(), out freeObjects))

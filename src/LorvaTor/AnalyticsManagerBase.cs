@@ -81,7 +81,6 @@ namespace LorvaTor
                 return;
             }
 
-            InitAllNetworks();
             LogEvent(i_Category, "LevelId", string.Format("Level: {0} Rank: {1}", i_LevelData.Name, i_LevelData.Rank));
             GameAnalytics.NewProgressionEvent(i_Status, i_LevelData.Name);
         }

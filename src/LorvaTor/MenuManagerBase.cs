@@ -23,7 +23,6 @@ namespace LorvaTor
 
                 return m_MenuScreensRefs == null ? null : m_MenuScreensRefs;
             }
-            set { m_MenuScreensRefs = value; }
         }
 
         protected override int GetExecutionOrder()
