@@ -56,10 +56,7 @@ public class FrameworkRulesTests : FrameworkWorld
     [Fact]
     public void Input_ClickWaitsForTheDoubleClickWindow_SecondUpIsADoubleClick_HoldIsAPress()
     {
-        Boot();
-        var log = new List<string>();
-        Probe.Make("P", 0, log);
-        var tap = new GameObject("Tap").AddComponent<Tappable>();
+        var tap = BootWithTap(out List<string> log);
         string[] Taken() { var r = log.Where(e => e != "P:Down" && e != "P:Up").ToArray(); log.Clear(); return r; }
 
         tap.OnMouseDown();

@@ -75,13 +75,20 @@ public abstract class FrameworkWorld : World
     /// <summary>Boots as the start does, with a probe registered before the first frame.</summary>
     protected static List<string> BootProbed(out Probe o_Probe, bool i_IsEditor = false)
     {
-        Application.isEditor = i_IsEditor;
-        Scenes.Register();
-        Engine.LoadScene(Scenes.Bootstrap);
         var log = new List<string>();
-        o_Probe = Probe.Make("P", 0, log);
-        Engine.Run(1f);
+        Probe probe = null;
+        Boot(i_IsEditor, () => probe = Probe.Make("P", 0, log));
+        o_Probe = probe;
         return log;
+    }
+
+    /// <summary>Boots, then adds a probe and a touchable object "Tap".</summary>
+    protected static Tappable BootWithTap(out List<string> o_Log)
+    {
+        Boot();
+        o_Log = new List<string>();
+        Probe.Make("P", 0, o_Log);
+        return new GameObject("Tap").AddComponent<Tappable>();
     }
 
     protected static string Capture(Action i_Action)
@@ -256,10 +263,7 @@ public class FrameworkTests : FrameworkWorld
     [Fact]
     public void Input_PointerDownUpGiveAClickAndMovingGivesADrag()
     {
-        Boot();
-        var log = new List<string>();
-        Probe.Make("P", 0, log);
-        var tap = new GameObject("Tap").AddComponent<Tappable>();
+        var tap = BootWithTap(out List<string> log);
 
         Click("Tap");
         Engine.Run(0.3f);

@@ -35,12 +35,13 @@ public abstract class World : IDisposable
         UnityEngine.Random.InitState(1);
     }
 
-    /// <summary>Loads the game as the start does and runs its first second.</summary>
-    protected static void Boot(bool i_IsEditor = false)
+    /// <summary>Loads the game as the start does and runs its first second (after i_BeforeFirstFrame, if given).</summary>
+    protected static void Boot(bool i_IsEditor = false, Action i_BeforeFirstFrame = null)
     {
         Application.isEditor = i_IsEditor;
         Scenes.Register();
         Engine.LoadScene(Scenes.Bootstrap);
+        i_BeforeFirstFrame?.Invoke();
         Engine.Run(1f);
     }
 
