@@ -46,13 +46,15 @@ public static class Scenes
         var ads = Go("Ads Mediation Manager");
         var debugButtons = Go("Ads Debug Buttons", ads.transform);
         debugButtons.SetActive(false);
-        ads.AddComponent<AdsMediationManager>().DebugButtons = debugButtons;
+        var adsManager = ads.AddComponent<AdsMediationManager>();
+        adsManager.DebugButtons = debugButtons;
+        Btn("Test Suite", debugButtons.transform, adsManager.ShowTestSuite, 0, 0);
         Go("Analytics Manager").AddComponent<AnalyticsManager>();
         Go("Storage Manager").AddComponent<StorageManager>();
         Go("Input Manager").AddComponent<InputManager>();
         Go("Menu Manager").AddComponent<MenuManager>();
         BuildMenuScreens();
-        BuildFrameworkHud();
+        BuildFrameworkHud(adsManager);
         Go("Level Manager").AddComponent<LevelManager>();
         Go("Sound Manager").AddComponent<SoundManager>();
         Go("Social Manager").AddComponent<SocialManager>();
@@ -150,8 +152,8 @@ public static class Scenes
         root.AddComponent<L.MenuScreensRefs>();
     }
 
-    /// <summary>The framework HUD (HUDManager shows / hides HUDRefs.HUDParent) holding the timed gift.</summary>
-    static void BuildFrameworkHud()
+    /// <summary>The framework HUD (HUDManager shows / hides HUDRefs.HUDParent) holding the timed gift and the ads debug tap target.</summary>
+    static void BuildFrameworkHud(AdsMediationManager i_Ads)
     {
         Go("HUD Manager").AddComponent<HUDManager>();
         var refs = Go("HUD Refs");
@@ -166,6 +168,7 @@ public static class Scenes
         g.Glow = glow;
         g.GiftWaitSeconds = 30f; // a short wait, so a run sees the gift become ready
         Btn("Gift Button", gift.transform, g.ResetGiftTime, 0, 0);
+        Btn("Ads Debug Tap", parent.transform, i_Ads.ShowTestSuiteDebugClick, -400, 850);
         refs.AddComponent<HUDRefs>().HUDParent = parent.transform;
     }
 

@@ -45,6 +45,9 @@ public static class ScreenText
             sb.AppendLine("shown: " + Describe(panel.name, panel.Root.transform));
         foreach (var screen in Object.FindObjectsOfType<L.MenuScreenBase>().Where(s => s.IsOpen))
             sb.AppendLine("screen: " + Describe(screen.name, screen.transform));
+        var ads = Object.FindObjectOfType<AdsMediationManager>();
+        if (ads != null && ads.DebugButtons.activeInHierarchy)
+            sb.AppendLine("shown: " + Describe(ads.DebugButtons.name, ads.DebugButtons.transform));
 
         var items = new List<Component>();
         items.AddRange(Object.FindObjectsOfType<EnemyBox>());

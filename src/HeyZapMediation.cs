@@ -184,6 +184,12 @@ public class HeyZapMediation
         if (i_AdState.Equals("banner-loaded") || i_AdState.Equals("loaded"))
         {
             IsBannerVisible = true;
+            UserDataManager.Instance.BanneradsShow();
+        }
+
+        if (i_AdState.Equals("click"))
+        {
+            UserDataManager.Instance.BanneradsClick();
         }
 
         if (i_AdState.Equals("banner-fetch_failed") || i_AdState.Equals("error"))
@@ -202,6 +208,17 @@ public class HeyZapMediation
         if (i_AdState.Equals("show"))
         {
             Managers.Instance.Global.Analytics.LogEvent("Ads", "HeyZap-Interstitial", m_Network);
+            UserDataManager.Instance.FulladsShow();
+        }
+
+        if (i_AdState.Equals("hide"))
+        {
+            UserDataManager.Instance.FulladsFinish();
+        }
+
+        if (i_AdState.Equals("click"))
+        {
+            UserDataManager.Instance.FulladsClick();
         }
 
         if (i_AdState.Equals("failed"))
@@ -216,6 +233,11 @@ public class HeyZapMediation
 
     private void rewardCallback(string i_AdState, string i_AdTag)
     {
+        if (i_AdState.Equals("click"))
+        {
+            UserDataManager.Instance.VideoadsClick(i_AdTag);
+        }
+
         if (i_AdState.Equals("incentivized_result_complete"))
         {
             // The count is raised before logging so the event reports the new total.

@@ -14,7 +14,7 @@ public class IronSourceMediation
 
     public IronSourceMediation()
     {
-
+        Init();
     }
 
     public string Name { get { return "IronSourceRewardVideo"; } }

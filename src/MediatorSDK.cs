@@ -74,7 +74,8 @@ public class MediatorSDK: IMediator
         {
             m_Managers?.Analytics.LogEvent("TroubleShoot", $"ManagersInstance: {Singleton<Managers>.Instance != null} Global: {Singleton<Managers>.Instance.Global != null} Global: {Singleton<Managers>.Instance.Global.Ads != null}", "None", 0);
         }
-        m_Managers?.Ads.ShowRewardVideo(i_Callback);
+        UserDataManager.Instance.VideoadsShow(i_Reward);
+        m_Managers?.Ads.ShowRewardVideo(i_Network => { UserDataManager.Instance.VideoadsFinish(i_Reward); i_Callback.InvokeSafe(i_Network); });
     }
 
     public void LogContinueNo()

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
-using System.Reflection;
 using LorvaTor;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -174,6 +173,9 @@ public class FrameworkTests : FrameworkWorld
         Assert.Contains("[Heyzap] banner shown at bottom", output);
         Assert.Equal(1, Count(output, "[Heyzap] interstitial shown"));
         Assert.Contains("Design: Ads:HeyZap-Interstitial:heyzap", output);
+        UserDataManager user = UserDataManager.Instance;
+        Assert.Equal((1, 1, 1), (user.BanneradsShowTotal, user.FulladsShowTotal, user.FulladsFinishTotal));
+        Assert.Equal(1, PlayerPrefs.GetInt("AdsSettingsData.InterstitialAdsCount"));
     }
 
     [Fact]
@@ -210,16 +212,17 @@ public class FrameworkTests : FrameworkWorld
         string output = Capture(() => ads.ShowRewardVideo(n => throw new Exception("rewarded")));
         Assert.Contains("Design: Ads-NoFill:HeyZap + UnityAds RewardVideo NoFill:None", output);
 
-        for (int i = 0; i < 6; i++) ads.ShowTestSuiteDebugClick();
+        for (int i = 0; i < 6; i++) Click("Ads Debug Tap");
         Assert.False(ads.DebugButtons.activeSelf); // IsAdsDebugEnabled is false on the server
         try
         {
             Application.isEditor = true;
-            output = Capture(ads.ShowTestSuiteDebugClick);
+            output = Capture(() => { Click("Ads Debug Tap"); Click("Test Suite"); });
         }
         finally { Application.isEditor = false; }
         Assert.True(ads.DebugButtons.activeSelf);
         Assert.Contains("Design: Test:ShowingAdsDebugButtons:None", output);
+        Assert.Contains("[Heyzap] mediation test suite shown", output);
     }
 
     [Fact]
@@ -500,8 +503,8 @@ public class FrameworkTests : FrameworkWorld
     public void IronSource_InitLoadsAdsAndShowCallsReachTheSdk()
     {
         Boot();
-        var mediation = new IronSourceMediation();
-        string output = Capture(() => typeof(IronSourceMediation).GetMethod("Init", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(mediation, null));
+        IronSourceMediation mediation = null;
+        string output = Capture(() => mediation = new IronSourceMediation());
         Assert.NotNull(mediation.Banner);
         Assert.Contains("[ironSource] init YOUR_IRONSOURCE_APP_KEY: rewardedvideo, interstitial, offerwall, banner", output);
         Assert.Contains("[ironSource] interstitial ready", output);
@@ -573,15 +576,18 @@ public class FrameworkTests : FrameworkWorld
         Assert.Equal((1, 1), (user.TotalTime, PlayerPrefs.GetInt("UserDataManager.TotalTime"))); // saved each 60 frames
         Assert.Equal(0, user.PlayTime);
 
-        user.VideoadsShow("revive");
-        Engine.Run(1f);
-        Assert.Equal((1, 2), (user.TotalTime, user.SessionDuration)); // total time waits while an ad plays
-        user.VideoadsFinish("revive");
-        Assert.Equal((1, 1), (user.VideoadsShowTotal, user.VideoadsFinishTotal));
-        Assert.Equal(1, PlayerPrefs.GetInt("AdsSettingsData.RewardAdsCount"));
-
         Click("ButtonPlay");
         Engine.Run(1f);
         Assert.Equal((2, 1), (user.TotalTime, user.PlayTime));
+
+        // The continue offer's reward video is counted as shown, then as finished when it rewards.
+        var player = Find<PlayerSnake>();
+        while (player.BallCount > 0) player.RemoveBall(0);
+        Engine.Step();
+        Click("ButtonContinueYes");
+        Assert.Equal((1, 0), (user.VideoadsShowTotal, user.VideoadsFinishTotal));
+        Engine.Step();
+        Assert.Equal((1, 1), (user.VideoadsShowTotal, user.VideoadsFinishTotal));
+        Assert.Equal(1, PlayerPrefs.GetInt("AdsSettingsData.RewardAdsCount"));
     }
 }
