@@ -57,13 +57,13 @@ public class DifficultData
 
         /// <summary>
         /// Weighted pick of 1 to 5 bricks. Int Random.Range excludes its upper bound, so the roll
-        /// is 0..total. Example: weights 2,0,3,0,0 give a roll of 0..5, where 0..2 returns 1 and
+        /// is 1..total. Example: weights 2,0,3,0,0 give a roll of 1..5, where 1..2 returns 1 and
         /// 3..5 returns 3.
         /// </summary>
         public int GetCountEnemyRow()
         {
             int l_AllChance = Chance1 + Chance2 + Chance3 + Chance4 + Chance5;
-            int l_RandomChance = Random.Range(0, l_AllChance + 1);
+            int l_RandomChance = Random.Range(1, l_AllChance + 1);
 
             // Zero weights are skipped, so their brick counts are never returned.
             if (Chance1 > 0)

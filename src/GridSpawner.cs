@@ -286,6 +286,7 @@ public class GridSpawner : MonoBehaviour
             Instantiate(SpeedArrowPrefab, new Vector3(m_SpawnPosition.x, SpeedArrowPrefab.transform.position.y, m_SpawnPosition.z),
                 Quaternion.identity, transform);
             m_LastArrowPosZ = m_SpawnPosition.z;
+            m_CellsHelper.RemoveAt(index);
         }
     }
 

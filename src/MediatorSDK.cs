@@ -73,6 +73,7 @@ public class MediatorSDK: IMediator
             Singleton<Managers>.Instance.Global.Ads == null)
         {
             m_Managers?.Analytics.LogEvent("TroubleShoot", $"ManagersInstance: {Singleton<Managers>.Instance != null} Global: {Singleton<Managers>.Instance.Global != null} Global: {Singleton<Managers>.Instance.Global.Ads != null}", "None", 0);
+            return;
         }
         UserDataManager.Instance.VideoadsShow(i_Reward);
         m_Managers?.Ads.ShowRewardVideo(i_Network => { UserDataManager.Instance.VideoadsFinish(i_Reward); i_Callback.InvokeSafe(i_Network); });

@@ -117,6 +117,10 @@ public class ProgressBarUIBase : MonoBehaviour
         }
         else
         {
+            if (m_UpdateProgressCoroutine != null)
+            {
+                StopCoroutine(m_UpdateProgressCoroutine);
+            }
             updateProgress(i_Procent);
         }
     }

@@ -34,7 +34,7 @@ public class ProgressBarUIRect : ProgressBarUIBase
             m_Buffer.Set(Inverse ? m_ProgressBarWidth : 0, Progress.offsetMin.y);
             Progress.offsetMin = m_Buffer;
 
-            m_Buffer.Set(!Inverse ? -m_ProgressBarWidth : 0, Progress.offsetMin.y);
+            m_Buffer.Set(!Inverse ? -m_ProgressBarWidth : 0, Progress.offsetMax.y);
             Progress.offsetMax = m_Buffer;
         }
         else
@@ -43,7 +43,7 @@ public class ProgressBarUIRect : ProgressBarUIBase
             m_Buffer.Set(Inverse ? m_ProgressBarWidth * (1 - m_ProcentNow) : 0, Progress.offsetMin.y);
             Progress.offsetMin = m_Buffer;
 
-            m_Buffer.Set(!Inverse ? -m_ProgressBarWidth * (1 - m_ProcentNow) : 0, Progress.offsetMin.y);
+            m_Buffer.Set(!Inverse ? -m_ProgressBarWidth * (1 - m_ProcentNow) : 0, Progress.offsetMax.y);
             Progress.offsetMax = m_Buffer;
         }
     }

@@ -22,6 +22,7 @@ public class Screen_Continue2 : MenuScreenBase
 
 		AdsVideoButton = transform.FindDeepChild("Ads Video Button").GetComponent<Button>();
 		ProgressBar = transform.FindDeepChild("Progress Bar").GetComponent<Image>();
+		m_ProgressBarWidth = ProgressBar.rectTransform.sizeDelta.x;
 	}
 
 	/// <summary>
@@ -41,6 +42,11 @@ public class Screen_Continue2 : MenuScreenBase
 	protected override void OnScreenOpenEnd()
 	{
 		base.OnScreenOpenEnd();
+		// Each open clears the flag and refills the bar, dropping any tween left from an earlier
+		// countdown.
+		_PressedClose = false;
+		ProgressBar.rectTransform.DOKill();
+		ProgressBar.rectTransform.sizeDelta = new Vector2(m_ProgressBarWidth, ProgressBar.rectTransform.sizeDelta.y);
 		// The bar width shrinks linearly to 0 over ProgressBarDuration. SetUpdate(true) keeps it
 		// running while time scale is 0. Running out counts as a close, so it leads to game over.
 		ProgressBar.rectTransform.DOSizeDelta(new Vector2(0.0f, ProgressBar.rectTransform.sizeDelta.y), ProgressBarDuration).SetEase(Ease.Linear)
@@ -51,6 +57,8 @@ public class Screen_Continue2 : MenuScreenBase
 	/// True means the screen closed without a completed video, which leads to game over.
 	/// </summary>
 	private bool _PressedClose = false;
+
+	private float m_ProgressBarWidth;
 
 	/// <summary>
 	/// Only a close with the flag unset, as after a finished reward video, continues the game.
@@ -66,27 +74,40 @@ public class Screen_Continue2 : MenuScreenBase
 
 		GameManager.OnGame_OnGameOver();
 	}
+	/// <summary>
+	/// Closes like the close button, so the close leads to game over once.
+	/// </summary>
 	public void NoContinue()
 	{
-		GameManager.OnGame_OnGameOver();
+		_PressedClose = true;
+		Close();
 	}
 
 	/// <summary>
-	/// The bar is paused so the timeout cannot end the game while the video plays. The close in the
-	/// callback then continues.
+	/// The bar is paused when the video starts, so the timeout cannot end the game while it plays.
+	/// The close in the callback then continues. A video that is not watched to the end resumes the
+	/// bar, and one that never starts leaves it running.
 	/// </summary>
 	public void ContinueWithVideo()
 	{
-        PauseProgressBar();
 		Managers.Instance.Global.Ads.ShowRewardVideo(
 			(i_Network) => { Close(); },
-			null,
-			null);
+			PauseProgressBar,
+			ResumeProgressBar);
 	}
 
 	void PauseProgressBar()
 	{
 		ProgressBar.DOPause();
 		ProgressBar.rectTransform.DOPause();
+	}
+
+	void ResumeProgressBar()
+	{
+		if (IsOpen)
+		{
+			ProgressBar.DOPlay();
+			ProgressBar.rectTransform.DOPlay();
+		}
 	}
 }

@@ -83,7 +83,7 @@ public class Snake : MonoBehaviour
 				}
 				m_BoostOffTimeNow += Time.deltaTime;
 				Mathf.Lerp(GameConfiguration.Instance.SpeedArrow.Boost, 1f, m_BoostOffTimeNow / 0.3f);
-				if (m_BoostOffTimeNow < 0.3f)
+				if (m_BoostOffTimeNow > 0.3f)
 				{
 					BoostStopListeners(m_Snake);
 				}
@@ -506,7 +506,10 @@ public class Snake : MonoBehaviour
 			if ((TypeSnake != SnakeType.Player || !GameConfiguration.Instance.GodMod) && !IsImmunite)
 			{
 				RemoveBall(0);
-				component.Hit();
+				if (component != null)
+				{
+					component.Hit();
+				}
 				ballCountUpdated();
 			}
 		}

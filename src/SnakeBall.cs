@@ -72,9 +72,8 @@ public class SnakeBall : MonoBehaviour
 
 		public Vector3 GetPoint()
 		{
-			// At 2.3 this blends slot 2 and slot 3 lengths by 0.3. At 2.6 it rounds to 3, and
-			// Mathf.Lerp clamps the negative t to 0, giving slot 3's length.
-			int num = Mathf.RoundToInt(m_Index);
+			// At 2.3 this blends slot 2 and slot 3 lengths by 0.3, and at 2.6 by 0.6.
+			int num = Mathf.FloorToInt(m_Index);
 			int index = num + 1;
 			return m_Movement.GetPoint(m_IndexInt, Mathf.Lerp(GameConfiguration.Instance.Snake.BallSize.GetBallLength(num), GameConfiguration.Instance.Snake.BallSize.GetBallLength(index), m_Index - (float)num));
 		}
@@ -132,7 +131,10 @@ public class SnakeBall : MonoBehaviour
 	{
 		m_MoveData.SetIndex(i_Index, i_Time);
 		float scale = GameConfiguration.Instance.Snake.BallSize.GetScale(i_Index);
-		base.transform.localScale = new Vector3(scale, scale, scale);
+		if (i_Time <= 0f)
+		{
+			base.transform.localScale = new Vector3(scale, scale, scale);
+		}
 		// Stops any earlier scale tween so two tweens do not fight.
 		base.transform.DOKill();
 		base.transform.DOScale(scale, i_Time);

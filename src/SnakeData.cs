@@ -193,9 +193,8 @@ public class SnakeData
                 if (i >= StartBalls)
                 {
                     ballPos *= BallScale;
-                    // With MinScale at or below 1, this Max keeps the already scaled value, so the
-                    // spacing is not clamped here the way GetScale clamps scale.
-                    ballPos = Mathf.Max(ballPos, MinScale * ballPos);
+                    // Clamped like GetScale, so the spacing stops shrinking at MinScale.
+                    ballPos = Mathf.Max(ballPos, MinScale * GameConfiguration.Instance.Snake.BallDeltaZPos);
                 }
                 length += ballPos;
             }

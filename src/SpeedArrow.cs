@@ -34,6 +34,11 @@ public class SpeedArrow : MonoBehaviour
         m_Mesh.uv = m_UVs;
     }
 
+    void OnDestroy()
+    {
+        Destroy(m_Mesh);
+    }
+
     public void Init()
     {
         // Clones the mesh so scrolling this arrow's UVs doesn't change every arrow sharing the

@@ -46,14 +46,14 @@ public class SpeedParticles : MonoBehaviour
             // MinMaxCurve is a struct, so it is copied, edited and assigned back through the
             // module.
             ParticleSystem.MinMaxCurve rateCvr = m_EmissionModule.rateOverTime;
-            // Rate uses StartSpeedKof: 20 per second × 2 gives 40.
-            rateCvr.constant = m_OriginRateOverTime * StartSpeedKof;
+            // Rate uses RateOverTimeKof: 20 per second × 1.5 gives 30.
+            rateCvr.constant = m_OriginRateOverTime * RateOverTimeKof;
             m_EmissionModule.rateOverTime = rateCvr;
 
             rateCvr = m_MainModule.startSpeed;
-            // Start speed uses RateOverTimeKof: a range of 5–8 × 1.5 gives 7.5–12.
-            rateCvr.constantMin = m_StartSpeedMin * RateOverTimeKof;
-            rateCvr.constantMax = m_StartSpeedMax * RateOverTimeKof;
+            // Start speed uses StartSpeedKof: a range of 5–8 × 2 gives 10–16.
+            rateCvr.constantMin = m_StartSpeedMin * StartSpeedKof;
+            rateCvr.constantMax = m_StartSpeedMax * StartSpeedKof;
             m_MainModule.startSpeed = rateCvr;
         }
     }

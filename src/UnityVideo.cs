@@ -23,7 +23,7 @@ public class UnityVideo
 	}
 
 	/// <summary>
-	/// Only the Android id is passed to Initialize; the iOS id is stored but never used for it.
+	/// Initialize gets the iOS id on iOS builds and the Android id elsewhere.
 	/// </summary>
 	public void Init(string i_PlaceIDAndroid,string i_PlaceIDIos, string i_PlacementId = "rewardedVideo")
 	{
@@ -32,7 +32,11 @@ public class UnityVideo
 
 		m_PlacementId = i_PlacementId;
 
+#if UNITY_IOS
+		m_GameId = m_PlaceIdIOS;
+#else
 		m_GameId = m_PlaceIdAndroid;
+#endif
 
 		Advertisement.Initialize(m_GameId);
 	}
@@ -91,7 +95,7 @@ public class UnityVideo
 	{
 		bool _isAvailable = false;
 		// Requires both initialisation and a ready ad; false until the SDK finishes initialising.
-		_isAvailable = Advertisement.isInitialized && Advertisement.IsReady();
+		_isAvailable = Advertisement.isInitialized && Advertisement.IsReady(m_PlacementId);
 		return _isAvailable;
 	}
 }

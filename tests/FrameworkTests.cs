@@ -185,7 +185,21 @@ public class FrameworkTests : FrameworkWorld
         Game.OnGame_Start();
         Game.OnGame_OnGamePreOver();
         G.Menu.OpenMenuScreen("Screen_Continue2");
+        Engine.Run(1f);
+        Click("No Thanks Button");
+        Engine.Run(5f);
+        var c2 = Find<Screen_Continue2>();
+        Assert.False(c2.IsOpen);
+        Assert.Equal((eGameState.GameOver, 1), (Game.GameState, G.Storage.StorageData.SessionAttempts)); // one game over
+
+        // The next run's offer starts with a full bar, and its video continues the game.
+        Game.RestartGame();
+        Engine.Run(0.2f);
+        Game.OnGame_Start();
+        Game.OnGame_OnGamePreOver();
+        G.Menu.OpenMenuScreen("Screen_Continue2");
         Engine.Run(0.5f);
+        Assert.InRange(c2.ProgressBar.rectTransform.sizeDelta.x, 350f, 400f);
         AudioSource[] playing = UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(a => a.isPlaying && !a.mute).ToArray();
         Assert.NotEmpty(playing);
 
@@ -195,7 +209,7 @@ public class FrameworkTests : FrameworkWorld
         Assert.All(playing, a => Assert.False(a.mute));
         Assert.Equal(1, G.Storage.StorageData.TotalVideosWatched);
         Engine.Run(0.5f);
-        Assert.False(Find<Screen_Continue2>().IsOpen);
+        Assert.False(c2.IsOpen);
         Assert.Equal((eGameState.Playing, 1), (Game.GameState, Game.CurrContinuesAmount));
     }
 
@@ -374,6 +388,11 @@ public class FrameworkTests : FrameworkWorld
     [Fact]
     public void Screens_ContinueScreensShowScoresAndEndTheGameWhenTimeRunsOut()
     {
+        // With videos off on the server, the video button leaves the countdown running.
+        string settings = Path.Combine(Path.GetTempPath(), "remote-settings-no-videos.json");
+        File.WriteAllText(settings, File.ReadAllText(Path.Combine(Root, "stubs", "remote-settings.json"))
+            .Replace("\"IsVideosEnabled\": true", "\"IsVideosEnabled\": false"));
+        Environment.SetEnvironmentVariable("REMOTE_SETTINGS_FILE", settings);
         Boot();
         Game.OnGame_Start();
         G.Level.Score = 7;
@@ -385,7 +404,9 @@ public class FrameworkTests : FrameworkWorld
         Game.OnGame_OnGamePreOver();
         G.Menu.OpenMenuScreen("Screen_Continue2");
         var c2 = Find<Screen_Continue2>();
-        Engine.Run(4f);
+        Engine.Run(0.5f);
+        Click("Ads Video Button");
+        Engine.Run(3.5f);
         Assert.True(c2.IsOpen);
         Assert.InRange(c2.ProgressBar.rectTransform.sizeDelta.x, 40f, 200f);
         Engine.Run(1.6f);
@@ -497,6 +518,12 @@ public class FrameworkTests : FrameworkWorld
         Engine.Run(0.2f);
         Assert.True(race == null);
         Assert.NotNull(Find<GameManager>());
+
+        // With no ads manager the video is only reported, and no show is counted.
+        UnityEngine.Object.DestroyImmediate(Find<AdsMediationManager>());
+        output = Capture(() => mediator.ShowRewardVideo("revive", n => reward = n));
+        Assert.Contains("Design: TroubleShoot:ManagersInstance: True Global: True Global: False", output);
+        Assert.Equal(1, UserDataManager.Instance.VideoadsShowTotal);
     }
 
     [Fact]

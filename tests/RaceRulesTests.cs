@@ -21,8 +21,8 @@ public class RaceRulesTests : World
         Assert.Equal(new[] { 3 }, Kinds(new B(0, 0, 5, 0, 0).GetCountEnemyRow));
         Assert.Equal(new[] { 1 }, Kinds(new B(0, 0, 0, 0, 0).GetCountEnemyRow));
         Assert.Equal(new[] { 2, 4 }, Kinds(new B(0, 3, 0, 1, 0).GetCountEnemyRow));
-        // The roll runs 0..total, so the first weighted count takes one value more: 2 of 3 here.
-        Assert.InRange(Rolls(new B(1, 0, 0, 0, 1).GetCountEnemyRow).Count(n => n == 1), 170, 230);
+        // The roll runs 1..total, so each count takes its weight's share: 1 of 2 here.
+        Assert.InRange(Rolls(new B(1, 0, 0, 0, 1).GetCountEnemyRow).Count(n => n == 1), 120, 180);
 
         Boot();
         GameConfiguration.Instance.GodMod = true;
@@ -118,8 +118,8 @@ public class RaceRulesTests : World
         var size = new SnakeData.BallSizeData { StartBalls = 2, BallScale = 0.9f, MinScale = 0.7f };
         Assert.Equal(new[] { 1f, 1f, 0.81f, 0.7f }, new[] { 0, 2, 4, 10 }.Select(i => (float)Math.Round(size.GetScale(i), 4)));
         Assert.Equal(new[] { 0f, 1.2f, 2.226f }, new[] { 0, 2, 4 }.Select(i => (float)Math.Round(size.GetBallLength(i), 4)));
-        // The spacing keeps shrinking where the scale has stopped at MinScale.
-        Assert.Equal(0.6f * 0.9f * 0.9f * 0.9f * 0.9f, size.GetBallLength(6) - size.GetBallLength(5), 4);
+        // The spacing stops shrinking at MinScale, as the scale does.
+        Assert.Equal(0.6f * 0.7f, size.GetBallLength(6) - size.GetBallLength(5), 4);
 
         var speed = new SnakeData.PlayerSnakeVelocityData { StartBalls = 3, multipleVelocityBall = 1.1f, MaxVelocity = 1.3f };
         Assert.Equal(new[] { 1f, 1f, 1.21f, 1.3f }, new[] { 1, 3, 5, 10 }.Select(i => (float)Math.Round(speed.GetVelocity(i), 4)));

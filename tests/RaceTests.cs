@@ -129,6 +129,18 @@ public class RaceTests : World
         Assert.Same(MKObjectPool.Instance.transform, brick.transform.parent);
         Assert.True(arrow == null);
         Assert.Same(brick.gameObject, MKObjectPool.Instance.GetObjectForType(Scenes.Prefabs.Brick));
+
+        // Every item of a row takes a cell of its own, the arrows included.
+        var level = Config.LevelData.DifficultData;
+        level.SpeedArrowChance.Chance = level.PickupChance.Chance = level.CoinChance.Chance = 1f;
+        far = MaxZ();
+        p.transform.position = new Vector3(p.transform.position.x, 0, far);
+        Engine.Run(1f);
+        var cells = Object.FindObjectsOfType<EnemyBox>().Cast<Component>().Concat(Object.FindObjectsOfType<BallCollectable>())
+            .Concat(Object.FindObjectsOfType<Coin>()).Concat(Object.FindObjectsOfType<SpeedArrow>())
+            .Where(c => c.transform.position.z > far).Select(c => (MathF.Round(c.transform.position.x, 1), MathF.Round(c.transform.position.z, 1))).ToList();
+        Assert.InRange(cells.Count, 40, 200);
+        Assert.Equal(cells.Count, cells.Distinct().Count());
     }
 
     [Fact]

@@ -120,15 +120,20 @@ public class UiHelperTests : World
     {
         Boot();
         var progress = Find<LevelProgress>();
+        var bar = (ProgressBarUIRect)progress.ProgressBar;
+        bar.Progress.offsetMin = new Vector2(0, 2); // a fill inset by 2 at the top and bottom
+        bar.Progress.offsetMax = new Vector2(0, -2);
         Host.Click("ButtonPlay");
         Engine.Run(2f);
 
-        var bar = (ProgressBarUIRect)progress.ProgressBar;
+        Assert.Equal(new Vector2(2, -2), new Vector2(bar.Progress.offsetMin.y, bar.Progress.offsetMax.y));
         float fill = bar.Progress.rect.width / bar.Width;
         Assert.InRange(GameManager.ProgressNow(), 0.05f, 0.5f);
         Assert.Equal(GameManager.ProgressNow(), fill, 2);
         Assert.Equal("1", progress.Left.LevelText.text);
         Assert.Equal("2", progress.Right.LevelText.text);
+        bar.SetProgress(0f, false);
+        Assert.Equal(new Vector2(-bar.Width, -2), bar.Progress.offsetMax);
     }
 
     [Fact]
@@ -157,6 +162,12 @@ public class UiHelperTests : World
         Assert.InRange(fill.anchoredPosition.x, -120f, -80f); // about halfway
         Engine.Run(0.2f);
         Assert.Equal(-40f, fill.anchoredPosition.x, 3);
+
+        progress.SetProgress(0.2f, true);
+        Engine.Step();
+        progress.SetProgress(0.5f, false); // ends the animation still running
+        Engine.Run(0.4f);
+        Assert.Equal(-100f, fill.anchoredPosition.x, 3);
     }
 
     [Fact]

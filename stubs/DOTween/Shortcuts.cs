@@ -66,5 +66,7 @@ namespace DG.Tweening
         public static int DOKill(this Component target, bool complete = false) => TweenManager.Filter(target, t => t.Kill(complete));
 
         public static int DOPause(this Component target) => TweenManager.Filter(target, t => t.playing = false);
+
+        public static int DOPlay(this Component target) => TweenManager.Filter(target, t => t.playing = true);
     }
 }
