@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using LorvaTor;
 using UnityEngine;
 using Xunit;
@@ -76,6 +77,16 @@ public class FrameworkRulesTests : FrameworkWorld
         Assert.Empty(Taken()); // no single click follows
 
         tap.OnMouseDown();
+        tap.OnMouseUp();
+        Engine.Run(0.05f);
+        tap.OnMouseDown();
+        Engine.Run(0.15f); // a second down held inside the window
+        tap.OnMouseUp();
+        Assert.Equal(new[] { "P:DoubleClick Tap" }, Taken());
+        Engine.Run(0.5f);
+        Taken();
+
+        tap.OnMouseDown();
         Engine.Run(0.45f);
         Assert.Empty(Taken());
         Engine.Run(0.1f);
@@ -106,6 +117,19 @@ public class FrameworkRulesTests : FrameworkWorld
         Assert.Equal(new[] { "P:Remote Timeout", "P:Remote ServerUpdate" }, log.Where(e => e.Contains("Remote")));
         Assert.Equal((3, true), (s.InterstitialGameOverCounter, s.IsBannerEnabled));
         Assert.DoesNotContain("[Heyzap] started", Capture(() => Engine.Run(1f))); // the ads start once
+    }
+
+    [Fact]
+    public void RemoteSettings_AnAnswerWithoutServerDataGivesTheCachedValuesAtOnce()
+    {
+        Environment.SetEnvironmentVariable("REMOTE_SETTINGS_FILE", Path.Combine(Root, "no-such-settings.json"));
+        List<string> log = BootProbed(out _);
+        // The stand-in never answers without its file, so the offline answer is raised as the SDK would.
+        var completed = (Action<bool, bool, int>)typeof(RemoteSettings).GetField("Completed", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+        Assert.Contains("[Heyzap] started", Capture(() => completed(false, false, 0)));
+        Assert.Equal(new[] { "P:Remote Timeout" }, log.Where(e => e.Contains("Remote")));
+        Engine.Run(12f);
+        Assert.Single(log, e => e.Contains("Remote")); // no second timeout
     }
 
     [Fact]

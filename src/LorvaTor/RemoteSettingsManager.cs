@@ -126,7 +126,12 @@ namespace LorvaTor
             {
                 onRemoteSettingsUpdate(GameRemoteSettings);
             }
-
+            else
+            {
+                // No server data, as when offline: listeners get the cached values as a timeout at
+                // once, instead of nothing now that the timeout is cancelled.
+                StartWithTimeout();
+            }
         }
 
         private void onRemoteSettingsUpdate(GameRemoteSettings i_GameRemoteSettings)

@@ -113,7 +113,12 @@ public class InputManagerBase : LifeCycleAttacher, IMouseInputEvents, IKeyboardI
 
         if (MouseState == eMouseState.Down)
         {
-            m_CurrTimeToDoDoubleClick += Time.deltaTime;
+            // While a click is pending and clicks resolve every frame, ClickTimer below already
+            // advances the double-click window, so it is advanced here only otherwise.
+            if (m_NumClicks == 0 || IndependantClickAndPress)
+            {
+                m_CurrTimeToDoDoubleClick += Time.deltaTime;
+            }
             m_CurrTimeToStartPress += Time.deltaTime;
 
             // Once the hold passes TimeToStartPress without dragging, Press fires every frame, not
