@@ -24,11 +24,14 @@ public class RaceTests : World
         return Player;
     }
 
+    /// <summary>The active track items: bricks, balls, coins and arrows.</summary>
+    static Component[] TrackItems() => new Component[0].Concat(Object.FindObjectsOfType<EnemyBox>()).Concat(Object.FindObjectsOfType<BallCollectable>())
+        .Concat(Object.FindObjectsOfType<Coin>()).Concat(Object.FindObjectsOfType<SpeedArrow>()).ToArray();
+
     /// <summary>Takes every track item between the two z values off the track, so only placed items are met.</summary>
     static void Clear(float i_From, float i_To)
     {
-        foreach (var c in new Component[0].Concat(Object.FindObjectsOfType<EnemyBox>()).Concat(Object.FindObjectsOfType<BallCollectable>())
-                     .Concat(Object.FindObjectsOfType<Coin>()).Concat(Object.FindObjectsOfType<SpeedArrow>()))
+        foreach (var c in TrackItems())
             if (c.transform.position.z > i_From && c.transform.position.z < i_To) c.gameObject.SetActive(false);
     }
 
@@ -109,8 +112,7 @@ public class RaceTests : World
     {
         var p = Race();
         Config.GodMod = true;
-        float MaxZ() => Object.FindObjectsOfType<EnemyBox>().Cast<Component>().Concat(Object.FindObjectsOfType<BallCollectable>())
-            .Concat(Object.FindObjectsOfType<Coin>()).Concat(Object.FindObjectsOfType<SpeedArrow>()).Max(c => c.transform.position.z);
+        float MaxZ() => TrackItems().Max(c => c.transform.position.z);
         Assert.NotEmpty(Object.FindObjectsOfType<EnemyBox>());
         Assert.NotEmpty(Object.FindObjectsOfType<BallCollectable>());
         Assert.NotEmpty(Object.FindObjectsOfType<Coin>());
@@ -136,9 +138,7 @@ public class RaceTests : World
         far = MaxZ();
         p.transform.position = new Vector3(p.transform.position.x, 0, far);
         Engine.Run(1f);
-        var cells = Object.FindObjectsOfType<EnemyBox>().Cast<Component>().Concat(Object.FindObjectsOfType<BallCollectable>())
-            .Concat(Object.FindObjectsOfType<Coin>()).Concat(Object.FindObjectsOfType<SpeedArrow>())
-            .Where(c => c.transform.position.z > far).Select(c => (MathF.Round(c.transform.position.x, 1), MathF.Round(c.transform.position.z, 1))).ToList();
+        var cells = TrackItems().Where(c => c.transform.position.z > far).Select(c => (MathF.Round(c.transform.position.x, 1), MathF.Round(c.transform.position.z, 1))).ToList();
         Assert.InRange(cells.Count, 40, 200);
         Assert.Equal(cells.Count, cells.Distinct().Count());
     }
