@@ -76,14 +76,14 @@ public class Snake : MonoBehaviour
 			{
 				// BoostKof keeps the boost value until the wind-down passes 0.3 s, and only then
 				// goes back to 1.
-				if (m_BoostOffTimeNow > 0.3f)
+				if (m_BoostOffTimeNow > k_BoostOffTime)
 				{
 					Boost.BoostKof = 1f;
 					return;
 				}
 				m_BoostOffTimeNow += Time.deltaTime;
-				Mathf.Lerp(GameConfiguration.Instance.SpeedArrow.Boost, 1f, m_BoostOffTimeNow / 0.3f);
-				if (m_BoostOffTimeNow > 0.3f)
+				Mathf.Lerp(GameConfiguration.Instance.SpeedArrow.Boost, 1f, m_BoostOffTimeNow / k_BoostOffTime);
+				if (m_BoostOffTimeNow > k_BoostOffTime)
 				{
 					BoostStopListeners(m_Snake);
 				}
@@ -258,10 +258,10 @@ public class Snake : MonoBehaviour
 	/// </summary>
 	protected virtual void start()
 	{
-		GameObject gameObject = new GameObject(base.name);
-		gameObject.transform.parent = base.transform.parent;
-		gameObject.transform.position = base.transform.position;
-		base.transform.parent = gameObject.transform;
+		GameObject parent = new GameObject(name);
+		parent.transform.parent = transform.parent;
+		parent.transform.position = transform.position;
+		transform.parent = parent.transform;
 		m_Movement = GameConfiguration.Instance.Snake.Movement.CreateMovement(this);
 		m_ImmunityData = new ImmunityData(this);
 		m_RandomVelocity = new RandomVelocityData();
@@ -271,14 +271,14 @@ public class Snake : MonoBehaviour
 		}
 		for (int i = 1; i < SnakeBalls.Count; i++)
 		{
-			SnakeBalls[i].transform.parent = base.transform.parent;
+			SnakeBalls[i].transform.parent = transform.parent;
 			SnakeBalls[i].transform.position = new Vector3(SnakeBalls[i].transform.position.x, SnakeBalls[i].transform.position.y, SnakeBalls[i - 1].transform.position.z - GameConfiguration.Instance.Snake.BallDeltaZPos);
 			SnakeBalls[i].IsFirstBall = false;
 		}
 		SnakeBalls[0].IsFirstBall = true;
 		// The colour index must be set before the colouring loop and the trail Init, because both
 		// read it.
-		m_ColorIndex = ((TypeSnake == SnakeType.Player) ? GameConfiguration.Instance.Color.GetPlayerColor() : GameConfiguration.Instance.Color.GetNewSnakeColorIndex());
+		m_ColorIndex = (TypeSnake == SnakeType.Player) ? GameConfiguration.Instance.Color.GetPlayerColor() : GameConfiguration.Instance.Color.GetNewSnakeColorIndex();
 		for (int j = 0; j < SnakeBalls.Count; j++)
 		{
 			SnakeBalls[j].MeshColor.SetColor(GameConfiguration.Instance.Color.SnakeColors[m_ColorIndex]);
@@ -289,7 +289,7 @@ public class Snake : MonoBehaviour
 		VelocityZ.Init(this);
 		ballCountUpdated();
 		// The trail hangs off the last ball, so it has to be moved whenever the tail changes.
-		m_SnakeTrail = Object.Instantiate(GameConfiguration.Instance.Snake.TrailPrefab).GetComponent<SnakeTrail>();
+		m_SnakeTrail = Instantiate(GameConfiguration.Instance.Snake.TrailPrefab).GetComponent<SnakeTrail>();
 		m_SnakeTrail.transform.parent = SnakeBalls[SnakeBalls.Count - 1].transform;
 		m_SnakeTrail.transform.localPosition = Vector3.zero;
 		m_SnakeTrail.Init(this);
@@ -350,15 +350,15 @@ public class Snake : MonoBehaviour
 		// ahead.
 		if (SnakeBalls.Count > 0 && !SnakeBalls[0].IsIndexMove)
 		{
-			float num = GameConfiguration.Instance.LevelData.GetVelocity(PlayerSnake.PlayerPosition.z - PlayerSnake.PlayerOriginPosition.z) * m_RandomVelocity.Kof * Time.deltaTime;
+			float deltaZ = GameConfiguration.Instance.LevelData.GetVelocity(PlayerSnake.PlayerPosition.z - PlayerSnake.PlayerOriginPosition.z) * m_RandomVelocity.Kof * Time.deltaTime;
 			VelocityZ.Update();
 			// After the finish, Kof and the boost are ignored and only the base speed times the
 			// random factor applies.
 			if (!m_IsFinished)
 			{
-				num *= VelocityZ.Kof * VelocityZ.Boost.BoostKof;
+				deltaZ *= VelocityZ.Kof * VelocityZ.Boost.BoostKof;
 			}
-			base.transform.position = new Vector3(base.transform.position.x, base.transform.position.y, base.transform.position.z + num);
+			transform.position = new Vector3(transform.position.x, transform.position.y, transform.position.z + deltaZ);
 			m_Movement.SnakeUpdated();
 		}
 		// Balls update even while the anchor is frozen, so they can finish their index slides.
@@ -378,7 +378,7 @@ public class Snake : MonoBehaviour
 		{
 			return;
 		}
-		m_SnakeTrail.transform.parent = base.transform;
+		m_SnakeTrail.transform.parent = transform;
 		SnakeBalls[i_Index].RemoveFromSnake(GameConfiguration.Instance.Color.SnakeColors[ColorIndex], i_PlaySound);
 		SnakeBalls.RemoveAt(i_Index);
 		if (SnakeBalls.Count > 0)
@@ -420,19 +420,18 @@ public class Snake : MonoBehaviour
 		while (i_Value > 0)
 		{
 			i_Value--;
-			GameObject gameObject = null;
 			// The first ball goes at the anchor, under this transform. Later balls go one spacing
 			// behind the tail, under the anchor's parent.
-			gameObject = ((SnakeBalls.Count <= 0) ? Object.Instantiate(SnakeBallPrefab, new Vector3(base.transform.position.x, base.transform.position.y, base.transform.position.z), Quaternion.identity, base.transform) : Object.Instantiate(SnakeBallPrefab, new Vector3(SnakeBalls[SnakeBalls.Count - 1].transform.position.x, SnakeBalls[SnakeBalls.Count - 1].transform.position.y, SnakeBalls[SnakeBalls.Count - 1].transform.position.z - GameConfiguration.Instance.Snake.BallDeltaZPos), Quaternion.identity, base.transform.parent));
-			SnakeBall component = gameObject.GetComponent<SnakeBall>();
-			component.Snake = this;
-			component.IsFirstBall = SnakeBalls.Count == 0;
-			SnakeBalls.Add(component);
-			component.InitIndex(SnakeBalls.Count - 1, m_Movement);
+			GameObject ballObject = (SnakeBalls.Count <= 0) ? Instantiate(SnakeBallPrefab, transform.position, Quaternion.identity, transform) : Instantiate(SnakeBallPrefab, new Vector3(SnakeBalls[SnakeBalls.Count - 1].transform.position.x, SnakeBalls[SnakeBalls.Count - 1].transform.position.y, SnakeBalls[SnakeBalls.Count - 1].transform.position.z - GameConfiguration.Instance.Snake.BallDeltaZPos), Quaternion.identity, transform.parent);
+			SnakeBall snakeBall = ballObject.GetComponent<SnakeBall>();
+			snakeBall.Snake = this;
+			snakeBall.IsFirstBall = SnakeBalls.Count == 0;
+			SnakeBalls.Add(snakeBall);
+			snakeBall.InitIndex(SnakeBalls.Count - 1, m_Movement);
 			m_SnakeTrail.transform.parent = SnakeBalls[SnakeBalls.Count - 1].transform;
 			m_SnakeTrail.transform.localPosition = Vector3.zero;
 			m_SnakeTrail.transform.localScale = Vector3.one;
-			component.MeshColor.SetColor(GameConfiguration.Instance.Color.SnakeColors[m_ColorIndex]);
+			snakeBall.MeshColor.SetColor(GameConfiguration.Instance.Color.SnakeColors[m_ColorIndex]);
 		}
 		ballCountUpdated();
 	}
@@ -458,7 +457,7 @@ public class Snake : MonoBehaviour
 	protected virtual void snakeDie()
 	{
 		SnakeDieListeners(this);
-		base.gameObject.SetActive(value: false);
+		gameObject.SetActive(false);
 	}
 
 	protected virtual void ballCountUpdated()
@@ -500,15 +499,15 @@ public class Snake : MonoBehaviour
 		{
 			return;
 		}
-		EnemyBox component = i_Collider.gameObject.gameObject.GetComponent<EnemyBox>();
-		if (!(component != null) || component.ColorIndex != ColorIndex)
+		EnemyBox enemyBox = i_Collider.gameObject.GetComponent<EnemyBox>();
+		if (enemyBox == null || enemyBox.ColorIndex != ColorIndex)
 		{
 			if ((TypeSnake != SnakeType.Player || !GameConfiguration.Instance.GodMod) && !IsImmunite)
 			{
 				RemoveBall(0);
-				if (component != null)
+				if (enemyBox != null)
 				{
-					component.Hit();
+					enemyBox.Hit();
 				}
 				ballCountUpdated();
 			}
@@ -525,17 +524,17 @@ public class Snake : MonoBehaviour
 		{
 			return;
 		}
-		GameObject gameObject = i_Collider.gameObject;
-		bool flag = false;
+		GameObject colliderObject = i_Collider.gameObject;
+		bool isOwnBall = false;
 		foreach (SnakeBall snakeBall in SnakeBalls)
 		{
-			if (snakeBall.gameObject.GetInstanceID() == gameObject.GetInstanceID())
+			if (snakeBall.gameObject.GetInstanceID() == colliderObject.GetInstanceID())
 			{
-				flag = true;
+				isOwnBall = true;
 				break;
 			}
 		}
-		if (flag)
+		if (isOwnBall)
 		{
 			if (i_BallCollectable.ColorIndex == ColorIndex)
 			{
@@ -559,23 +558,23 @@ public class Snake : MonoBehaviour
 	/// </summary>
 	private void snakeHitSnakeCallback(SnakeBall i_SnakeBallA, SnakeBall i_SnakeBallB)
 	{
-		if (!i_SnakeBallA.IsFirstBall || i_SnakeBallA.Snake.gameObject.GetInstanceID() != base.gameObject.GetInstanceID() || i_SnakeBallB.Snake.IsImmunite || !GameConfiguration.Instance.Snake.Eat.IsCanEat(i_SnakeBallA, i_SnakeBallB))
+		if (!i_SnakeBallA.IsFirstBall || i_SnakeBallA.Snake.gameObject.GetInstanceID() != gameObject.GetInstanceID() || i_SnakeBallB.Snake.IsImmunite || !GameConfiguration.Instance.Snake.Eat.IsCanEat(i_SnakeBallA, i_SnakeBallB))
 		{
 			return;
 		}
-		int num = -1;
+		int ballIndex = -1;
 		for (int i = 0; i < i_SnakeBallB.Snake.SnakeBalls.Count; i++)
 		{
 			if (i_SnakeBallB.gameObject.GetInstanceID() == i_SnakeBallB.Snake.SnakeBalls[i].gameObject.GetInstanceID())
 			{
-				num = i;
+				ballIndex = i;
 				break;
 			}
 		}
-		if (num >= 0)
+		if (ballIndex >= 0)
 		{
 			AddBalls(1);
-			i_SnakeBallB.Snake.RemoveBall(num);
+			i_SnakeBallB.Snake.RemoveBall(ballIndex);
 			if (i_SnakeBallB.Snake.BallCount == 0)
 			{
 				// Reported only when the victim has no balls left.
@@ -588,12 +587,12 @@ public class Snake : MonoBehaviour
 	{
 		if (SnakeBalls.Count > 0)
 		{
-			GameObject gameObject = i_Collider.gameObject;
-			if (SnakeBalls[0].gameObject.GetInstanceID() != gameObject.GetInstanceID())
+			GameObject colliderObject = i_Collider.gameObject;
+			if (SnakeBalls[0].gameObject.GetInstanceID() != colliderObject.GetInstanceID())
 			{
 				return;
 			}
-			MKSingletonMB<MKAudioManager>.Instance.PlaySound("SpeedPickup", GameConfiguration.Instance.AudioData.GetVolume(base.transform.position));
+			MKAudioManager.Instance.PlaySound("SpeedPickup", GameConfiguration.Instance.AudioData.GetVolume(transform.position));
 			VelocityZ.InitNewBoost();
 			BoostActivatedListeners(this);
 		}
@@ -604,24 +603,24 @@ public class Snake : MonoBehaviour
 	/// </summary>
 	protected virtual void placeUpdatedCallback(List<PlaceTableData.PlaceInfoData> i_PlaceInfos)
 	{
-		foreach (PlaceTableData.PlaceInfoData i_PlaceInfo in i_PlaceInfos)
+		foreach (PlaceTableData.PlaceInfoData placeInfo in i_PlaceInfos)
 		{
-			if (!(i_PlaceInfo.Snake.gameObject.GetInstanceID() != base.gameObject.GetInstanceID()))
+			if (placeInfo.Snake.gameObject.GetInstanceID() == gameObject.GetInstanceID())
 			{
 				m_placeTextSuffix = "th";
-				if (i_PlaceInfo.Place == 0)
+				if (placeInfo.Place == 0)
 				{
 					m_placeTextSuffix = "st";
 				}
-				if (i_PlaceInfo.Place == 1)
+				if (placeInfo.Place == 1)
 				{
 					m_placeTextSuffix = "nd";
 				}
-				if (i_PlaceInfo.Place == 2)
+				if (placeInfo.Place == 2)
 				{
 					m_placeTextSuffix = "rd";
 				}
-				Text.Place.text = $"{i_PlaceInfo.Place + 1}{m_placeTextSuffix}";
+				Text.Place.text = $"{placeInfo.Place + 1}{m_placeTextSuffix}";
 				break;
 			}
 		}
