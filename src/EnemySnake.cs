@@ -77,7 +77,7 @@ public class EnemySnake : Snake
 		if (m_MoveTween != null)
 			m_MoveTween.Kill(false);
 
-		transform.gameObject.transform.DOKill(false);
+		transform.DOKill(false);
 
 		GameConfiguration.Instance.LevelData.LevelFinishListeners -= levelFinishCallback;
 		MKGameDataManager.Instance.GameRestartListeners -= gameRestartCallback;
@@ -235,9 +235,9 @@ public class EnemySnake : Snake
 		{
 			bool canSet = false;
 
-			foreach (int num in safePlaceNumbers)
+			foreach (int placeNumber in safePlaceNumbers)
 			{
-				if (num == m_IndexPosNow)
+				if (placeNumber == m_IndexPosNow)
 					canSet = true;
 			}
 

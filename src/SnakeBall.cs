@@ -73,9 +73,9 @@ public class SnakeBall : MonoBehaviour
 		public Vector3 GetPoint()
 		{
 			// At 2.3 this blends slot 2 and slot 3 lengths by 0.3, and at 2.6 by 0.6.
-			int num = Mathf.FloorToInt(m_Index);
-			int index = num + 1;
-			return m_Movement.GetPoint(m_IndexInt, Mathf.Lerp(GameConfiguration.Instance.Snake.BallSize.GetBallLength(num), GameConfiguration.Instance.Snake.BallSize.GetBallLength(index), m_Index - (float)num));
+			int slot = Mathf.FloorToInt(m_Index);
+			int nextSlot = slot + 1;
+			return m_Movement.GetPoint(m_IndexInt, Mathf.Lerp(GameConfiguration.Instance.Snake.BallSize.GetBallLength(slot), GameConfiguration.Instance.Snake.BallSize.GetBallLength(nextSlot), m_Index - slot));
 		}
 	}
 
@@ -133,17 +133,17 @@ public class SnakeBall : MonoBehaviour
 		float scale = GameConfiguration.Instance.Snake.BallSize.GetScale(i_Index);
 		if (i_Time <= 0f)
 		{
-			base.transform.localScale = new Vector3(scale, scale, scale);
+			transform.localScale = new Vector3(scale, scale, scale);
 		}
 		// Stops any earlier scale tween so two tweens do not fight.
-		base.transform.DOKill();
-		base.transform.DOScale(scale, i_Time);
+		transform.DOKill();
+		transform.DOScale(scale, i_Time);
 	}
 
 	public void UpdateMove()
 	{
 		m_MoveData.Update();
-		base.transform.position = m_MoveData.GetPoint();
+		transform.position = m_MoveData.GetPoint();
 	}
 
 	public void SetVisable(bool i_Value)
@@ -155,26 +155,26 @@ public class SnakeBall : MonoBehaviour
 	{
 		m_MoveData = new MoveData(i_Index, i_Movement);
 		float scale = GameConfiguration.Instance.Snake.BallSize.GetScale(i_Index);
-		base.transform.localScale = new Vector3(scale, scale, scale);
+		transform.localScale = new Vector3(scale, scale, scale);
 	}
 
 	public void RemoveFromSnake(Color i_Color, bool i_PlaySound = true)
 	{
 		if (i_PlaySound)
 		{
-			MKSingletonMB<MKAudioManager>.Instance.PlaySound("BallHit", GameConfiguration.Instance.AudioData.GetVolume(base.transform.position));
+			MKAudioManager.Instance.PlaySound("BallHit", GameConfiguration.Instance.AudioData.GetVolume(transform.position));
 		}
 		// The ball is detached before Destroy. The burst comes from the pool and takes the snake's
 		// colour.
-		base.transform.parent = null;
-		GameObject objectForType = MKSingletonMB<MKObjectPool>.Instance.GetObjectForType(DestroyParticlePrefab);
-		ParticleSystem component = objectForType.GetComponent<ParticleSystem>();
-		objectForType.transform.position = base.transform.position;
-		ParticleSystem.MainModule main = component.main;
+		transform.parent = null;
+		GameObject particle = MKObjectPool.Instance.GetObjectForType(DestroyParticlePrefab);
+		ParticleSystem particleSystem = particle.GetComponent<ParticleSystem>();
+		particle.transform.position = transform.position;
+		ParticleSystem.MainModule main = particleSystem.main;
 		main.startColor = i_Color;
-		objectForType.SetActive(value: true);
-		base.gameObject.transform.DOKill();
-		UnityEngine.Object.Destroy(base.gameObject);
+		particle.SetActive(true);
+		transform.DOKill();
+		Destroy(gameObject);
 	}
 
 	private void OnTriggerEnter(Collider other)
@@ -196,11 +196,11 @@ public class SnakeBall : MonoBehaviour
 		}
 		if (other.CompareTag("Snake"))
 		{
-			SnakeBall component = other.gameObject.GetComponent<SnakeBall>();
+			SnakeBall otherBall = other.gameObject.GetComponent<SnakeBall>();
 			// Contact between balls of the same snake is ignored.
-			if (component != null && component.Snake != null && Snake != null && component.Snake.gameObject.GetInstanceID() != Snake.gameObject.GetInstanceID())
+			if (otherBall != null && otherBall.Snake != null && Snake != null && otherBall.Snake.gameObject.GetInstanceID() != Snake.gameObject.GetInstanceID())
 			{
-				SnakeHitSnakeListeners(this, component);
+				SnakeHitSnakeListeners(this, otherBall);
 			}
 		}
 	}
