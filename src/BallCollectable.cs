@@ -56,7 +56,7 @@ public class BallCollectable : MonoBehaviour
         if (m_IsCanPickup)
         {
             m_IsCanPickup = false;
-            GameObject particle = MKSingletonMB<MKObjectPool>.Instance.GetObjectForType(PickUpParticlePrefab);
+            GameObject particle = MKObjectPool.Instance.GetObjectForType(PickUpParticlePrefab);
             ParticleSystem pSys = particle.GetComponent<ParticleSystem>();
             particle.transform.position = transform.position;
             // MainModule is a handle, so setting startColor on this copy changes the pooled
@@ -68,11 +68,11 @@ public class BallCollectable : MonoBehaviour
             // them.
             particle.SetActive(true);
 
-            MKSingletonMB<MKAudioManager>.Instance.PlaySound("BallPickup", GameConfiguration.Instance.AudioData.GetVolume(transform.position));
+            MKAudioManager.Instance.PlaySound("BallPickup", GameConfiguration.Instance.AudioData.GetVolume(transform.position));
 
             if (ToPool)
             {
-                MKSingletonMB<MKObjectPool>.Instance.PoolObject(gameObject);
+                MKObjectPool.Instance.PoolObject(gameObject);
             }
             else
             {

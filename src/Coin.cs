@@ -59,11 +59,11 @@ public class Coin : MonoBehaviour
             if (ball != null && ball.IsFirstBall)
             {
                 m_IsCanPickup = false;
-                GameObject particle = MKSingletonMB<MKObjectPool>.Instance.GetObjectForType(PickUpParticlePrefab);
+                GameObject particle = MKObjectPool.Instance.GetObjectForType(PickUpParticlePrefab);
                 particle.transform.position = transform.position;
                 particle.SetActive(true);
 
-                MKSingletonMB<MKAudioManager>.Instance.PlaySound("BallPickup", GameConfiguration.Instance.AudioData.GetVolume(transform.position));
+                MKAudioManager.Instance.PlaySound("BallPickup", GameConfiguration.Instance.AudioData.GetVolume(transform.position));
 
                 if (ball.Snake.TypeSnake == Snake.SnakeType.Player)
                 {
@@ -73,7 +73,7 @@ public class Coin : MonoBehaviour
                     while (grantCount > 0)
                     {
                         grantCount--;
-                        GameObject particleAnim = MKSingletonMB<MKObjectPool>.Instance.GetObjectForType(GameConfiguration.Instance.Coin.PickupAnimation.CoinPickupPrefab, GameConfiguration.Instance.GameMenuCanvasData.CoinGui);
+                        GameObject particleAnim = MKObjectPool.Instance.GetObjectForType(GameConfiguration.Instance.Coin.PickupAnimation.CoinPickupPrefab, GameConfiguration.Instance.GameMenuCanvasData.CoinGui);
                         particleAnim.transform.position = transform.position;
                         particleAnim.SetActive(true);
                         // Reset because a pooled object keeps whatever scale and rotation its last
@@ -86,7 +86,7 @@ public class Coin : MonoBehaviour
                 // Stops tweens on this transform so none keep running on the coin after it is
                 // reused.
                 transform.DOKill();
-                MKSingletonMB<MKObjectPool>.Instance.PoolObject(gameObject);
+                MKObjectPool.Instance.PoolObject(gameObject);
             }
         }
     }

@@ -32,8 +32,8 @@ public class EnemyBox : MonoBehaviour
 	/// </summary>
 	public void Hit()
 	{
-		MKSingletonMB<MKAudioManager>.Instance.PlaySound("EnemyDie", GameConfiguration.Instance.AudioData.GetVolume(transform.position));
-		var particle = MKSingletonMB<MKObjectPool>.Instance.GetObjectForType(DestroyParticlePrefab);
+		MKAudioManager.Instance.PlaySound("EnemyDie", GameConfiguration.Instance.AudioData.GetVolume(transform.position));
+		var particle = MKObjectPool.Instance.GetObjectForType(DestroyParticlePrefab);
 		var particleSystem = particle.GetComponent<ParticleSystem>();
 		particle.transform.position = transform.position;
 		var particleMain = particleSystem.main;
@@ -41,6 +41,6 @@ public class EnemyBox : MonoBehaviour
 		// The position and color are set before activation so the particle starts in place with
 		// the right tint.
 		particle.SetActive(true);
-		MKSingletonMB<MKObjectPool>.Instance.PoolObject(gameObject );
+		MKObjectPool.Instance.PoolObject(gameObject);
 	}
 }
