@@ -81,28 +81,28 @@ public class GridSpawner : MonoBehaviour
         /// </summary>
         public int GetSafeXIndex()
         {
-            System.Collections.Generic.List<int> list = new System.Collections.Generic.List<int>();
+            System.Collections.Generic.List<int> freeColumns = new System.Collections.Generic.List<int>();
             for (int i = 0; i < GameConfiguration.Instance.Grid.RowCellCount; i++)
             {
-                bool flag = true;
-                foreach (int current in PositionsX)
+                bool isFree = true;
+                foreach (int brickX in PositionsX)
                 {
-                    if (current == i)
+                    if (brickX == i)
                     {
-                        flag = false;
+                        isFree = false;
                         break;
                     }
                 }
 
-                if (flag)
+                if (isFree)
                 {
-                    list.Add(i);
+                    freeColumns.Add(i);
                 }
             }
 
-            if (list.Count > 0)
+            if (freeColumns.Count > 0)
             {
-                return list[UnityEngine.Random.Range(0, list.Count)];
+                return freeColumns[UnityEngine.Random.Range(0, freeColumns.Count)];
             }
 
             return 2;
@@ -223,8 +223,7 @@ public class GridSpawner : MonoBehaviour
         {
             int index = UnityEngine.Random.Range(0, m_CellsHelper.Count);
             m_SpawnPosition.x = GameConfiguration.Instance.Grid.GetPosX(m_CellsHelper[index]);
-            GameObject ballInstance = MKSingletonMB<MKObjectPool>
-                .Instance.GetObjectForType(BallPrefab, transform);
+            GameObject ballInstance = MKObjectPool.Instance.GetObjectForType(BallPrefab, transform);
             ballInstance.transform.position = new Vector3(m_SpawnPosition.x, BallPrefab.transform.position.y, m_SpawnPosition.z);
             ballInstance.SetActive(true);
             m_CellsHelper.RemoveAt(index);
@@ -237,8 +236,7 @@ public class GridSpawner : MonoBehaviour
         {
             int index = UnityEngine.Random.Range(0, m_CellsHelper.Count);
             m_SpawnPosition.x = GameConfiguration.Instance.Grid.GetPosX(m_CellsHelper[index]);
-            GameObject coinInstance = MKSingletonMB<MKObjectPool>
-                .Instance.GetObjectForType(GameConfiguration.Instance.Coin.CoinPrefab, transform);
+            GameObject coinInstance = MKObjectPool.Instance.GetObjectForType(GameConfiguration.Instance.Coin.CoinPrefab, transform);
             coinInstance.transform.position = new Vector3(m_SpawnPosition.x, GameConfiguration.Instance.Coin.CoinPrefab.transform.position.y, m_SpawnPosition.z);
             coinInstance.SetActive(true);
             m_CellsHelper.RemoveAt(index);
@@ -260,12 +258,11 @@ public class GridSpawner : MonoBehaviour
             {
                 int index = UnityEngine.Random.Range(0, m_CellsHelper.Count);
                 m_SpawnPosition.x = GameConfiguration.Instance.Grid.GetPosX(m_CellsHelper[index]);
-                GameObject enemyInstance = MKSingletonMB<MKObjectPool>
-                    .Instance.GetObjectForType(EnemySpawn.EnemyPrefab, transform);
+                GameObject enemyInstance = MKObjectPool.Instance.GetObjectForType(EnemySpawn.EnemyPrefab, transform);
                 enemyInstance.transform.position = m_SpawnPosition;
                 enemyInstance.SetActive(true);
-                EnemyBox component = enemyInstance.GetComponent<EnemyBox>();
-                component.Init(m_CellsHelper[index]);
+                EnemyBox enemyBox = enemyInstance.GetComponent<EnemyBox>();
+                enemyBox.Init(m_CellsHelper[index]);
                 brickGridData.PositionsX.Add(m_CellsHelper[index]);
                 m_CellsHelper.RemoveAt(index);
             }
@@ -321,45 +318,45 @@ public class GridSpawner : MonoBehaviour
     private void spawnEnemySnakes(float i_DeltaZPos, bool i_StartMove)
     {
         Vector3 playerOriginPosition = PlayerSnake.PlayerOriginPosition;
-        float num = GameConfiguration.Instance.LevelData.DistanceNow * GameConfiguration.Instance.LevelData.DifficultData.EnemySnake.SpawnMaxToFinish;
+        float endZ = GameConfiguration.Instance.LevelData.DistanceNow * GameConfiguration.Instance.LevelData.DifficultData.EnemySnake.SpawnMaxToFinish;
         float velocity = GameConfiguration.Instance.LevelData.GetVelocity(GameConfiguration.Instance.LevelData.DistanceNow * 0.5f);
-        // num2 is the time to cover num at the velocity sampled halfway through the level; the end
-        // point is then pulled back by the distance a rival covers in that time scaled by
+        // timeToEnd is the time to cover endZ at the velocity sampled halfway through the level; the
+        // end point is then pulled back by the distance a rival covers in that time scaled by
         // VelocityZKof.
-        float num2 = num / velocity;
-        num -= num2 * velocity * GameConfiguration.Instance.LevelData.DifficultData.EnemySnake.VelocityZKof;
-        num += playerOriginPosition.z;
+        float timeToEnd = endZ / velocity;
+        endZ -= timeToEnd * velocity * GameConfiguration.Instance.LevelData.DifficultData.EnemySnake.VelocityZKof;
+        endZ += playerOriginPosition.z;
         playerOriginPosition.z += GameConfiguration.Instance.LevelEnemy.SpawnStart.Value;
-        int num3 = Mathf.RoundToInt(GameConfiguration.Instance.LevelData.DifficultData.EnemySnake.Count.Value);
-        for (int i = 0; i < num3; i++)
+        int enemyCount = Mathf.RoundToInt(GameConfiguration.Instance.LevelData.DifficultData.EnemySnake.Count.Value);
+        for (int i = 0; i < enemyCount; i++)
         {
             // With a single rival the lerp factor is 1, so it is placed at the end point rather
             // than the start.
-            int num4 = Mathf.RoundToInt(
-                (Mathf.Lerp(playerOriginPosition.z, num, (num3 > 1) ? (float)i / (num3 - 1) : 1f) + i_DeltaZPos)
+            int rowZ = Mathf.RoundToInt(
+                (Mathf.Lerp(playerOriginPosition.z, endZ, (enemyCount > 1) ? (float)i / (enemyCount - 1) : 1f) + i_DeltaZPos)
                 / GameConfiguration.Instance.Grid.CellSize.y);
             BrickGridData brickGridData = null;
             // Takes the first recorded brick row at or beyond the target row; this relies on
             // m_BrickCells being in ascending Z, which holds because rows are added as Z grows.
             foreach (BrickGridData bricksCell in m_BrickCells)
             {
-                if (bricksCell.PositionZ >= num4)
+                if (bricksCell.PositionZ >= rowZ)
                 {
                     brickGridData = bricksCell;
                     break;
                 }
             }
 
-            GameObject gameObject = Instantiate(EnemySnakeSpawn.EnemyPrefab,
+            GameObject enemySnake = Instantiate(EnemySnakeSpawn.EnemyPrefab,
                 new Vector3((brickGridData == null)
                         ? GameConfiguration.Instance.Grid.GetPosX(
                             UnityEngine.Random.Range(0, GameConfiguration.Instance.Grid.RowCellCount))
                         : GameConfiguration.Instance.Grid.GetPosX(brickGridData.GetSafeXIndex()),
-                    playerOriginPosition.y, num4 * GameConfiguration.Instance.Grid.CellSize.y),
+                    playerOriginPosition.y, rowZ * GameConfiguration.Instance.Grid.CellSize.y),
                 Quaternion.identity, EnemySnakeSpawn.Parent);
             if (i_StartMove)
             {
-                gameObject.GetComponent<Snake>().StartMove();
+                enemySnake.GetComponent<Snake>().StartMove();
             }
         }
     }
@@ -375,8 +372,8 @@ public class GridSpawner : MonoBehaviour
         spawnFirstBoxes();
         // Time the player needs at minimum velocity to travel back to the origin Z; it turns into
         // a negative Z shift for the new rivals.
-        float value = (PlayerSnake.PlayerOriginPosition.z - PlayerSnake.PlayerPosition.z) / GameConfiguration.Instance.LevelData.DifficultData.Velocity.Min;
-        spawnEnemySnakes(GameConfiguration.Instance.NewLevelData.EnemySpawnDistanceKof * -value *
+        float timeToOrigin = (PlayerSnake.PlayerOriginPosition.z - PlayerSnake.PlayerPosition.z) / GameConfiguration.Instance.LevelData.DifficultData.Velocity.Min;
+        spawnEnemySnakes(GameConfiguration.Instance.NewLevelData.EnemySpawnDistanceKof * -timeToOrigin *
                          GameConfiguration.Instance.LevelData.DifficultData.Velocity.Min *
                          GameConfiguration.Instance.LevelData.DifficultData.EnemySnake.VelocityZKof, i_StartMove: true);
     }
@@ -415,15 +412,15 @@ public class GridSpawner : MonoBehaviour
             return;
         }
 
-        foreach (PlaceTableData.PlaceInfoData i_PlaceInfo in i_PlaceInfos)
+        foreach (PlaceTableData.PlaceInfoData placeInfo in i_PlaceInfos)
         {
-            if (i_PlaceInfo.Snake.TypeSnake != Snake.SnakeType.Enemy || i_PlaceInfo.IsFinished)
+            if (placeInfo.Snake.TypeSnake != Snake.SnakeType.Enemy || placeInfo.IsFinished)
             {
                 continue;
             }
 
             if (Mathf.Abs(GameConfiguration.Instance.LevelEnemy.PlayerFirst.SpawnNewBotDistance) + 4f >
-                PlayerSnake.PlayerPosition.z - i_PlaceInfo.Snake.transform.position.z)
+                PlayerSnake.PlayerPosition.z - placeInfo.Snake.transform.position.z)
             {
                 return;
             }
@@ -432,26 +429,26 @@ public class GridSpawner : MonoBehaviour
         Vector3 playerPosition = PlayerSnake.PlayerPosition;
         playerPosition.z += GameConfiguration.Instance.LevelEnemy.PlayerFirst.SpawnNewBotDistance;
         // Snaps the target Z to the grid row so the new rival lines up with brick rows.
-        int num = Mathf.RoundToInt(playerPosition.z / GameConfiguration.Instance.Grid.CellSize.y);
-        playerPosition.z = num * GameConfiguration.Instance.Grid.CellSize.y;
+        int rowZ = Mathf.RoundToInt(playerPosition.z / GameConfiguration.Instance.Grid.CellSize.y);
+        playerPosition.z = rowZ * GameConfiguration.Instance.Grid.CellSize.y;
         BrickGridData brickGridData = null;
         foreach (BrickGridData bricksCell in m_BrickCells)
         {
-            if (bricksCell.PositionZ >= num)
+            if (bricksCell.PositionZ >= rowZ)
             {
                 brickGridData = bricksCell;
                 break;
             }
         }
 
-        Snake component = Instantiate(EnemySnakeSpawn.EnemyPrefab,
+        Snake enemySnake = Instantiate(EnemySnakeSpawn.EnemyPrefab,
             new Vector3((brickGridData == null)
                     ? GameConfiguration.Instance.Grid.GetPosX(
                         UnityEngine.Random.Range(0, GameConfiguration.Instance.Grid.RowCellCount))
                     : GameConfiguration.Instance.Grid.GetPosX(brickGridData.GetSafeXIndex()), playerPosition.y,
-                num * GameConfiguration.Instance.Grid.CellSize.y), Quaternion.identity, EnemySnakeSpawn.Parent)
+                rowZ * GameConfiguration.Instance.Grid.CellSize.y), Quaternion.identity, EnemySnakeSpawn.Parent)
             .GetComponent<Snake>();
-        component.StartMove();
+        enemySnake.StartMove();
     }
 
     private void restartGameCallback()

@@ -24,38 +24,38 @@ public class NewLevelCoinSpawner : MonoBehaviour
 
     private void levelFinishCallback()
     {
-        int value = GameConfiguration.Instance.NewLevelData.CoinSpawn.TurnCount.Value;
-        float num = PlayerSnake.PlayerPosition.z + GameConfiguration.Instance.NewLevelData.CoinSpawn.DistanceStart;
-        float num2 = PlayerSnake.PlayerPosition.z + GameConfiguration.Instance.NewLevelData.CoinSpawn.DistanceFinish;
+        int turnCount = GameConfiguration.Instance.NewLevelData.CoinSpawn.TurnCount.Value;
+        float startZ = PlayerSnake.PlayerPosition.z + GameConfiguration.Instance.NewLevelData.CoinSpawn.DistanceStart;
+        float finishZ = PlayerSnake.PlayerPosition.z + GameConfiguration.Instance.NewLevelData.CoinSpawn.DistanceFinish;
         PathData pathData = new PathData();
         // TurnCount should be at least 2: with 1 only the first point is set, and the lerp divisor
-        // (value - 1) would be zero.
-        for (int i = 0; i < value; i++)
+        // (turnCount - 1) would be zero.
+        for (int i = 0; i < turnCount; i++)
         {
             float posX = GameConfiguration.Instance.Grid.GetPosX(UnityEngine.Random.Range(0, GameConfiguration.Instance.Grid.RowCellCount));
             if (i == 0)
             {
-                pathData.AddFirstPoint(new Vector3(posX, GameConfiguration.Instance.Coin.CoinPrefab.transform.position.y, num));
+                pathData.AddFirstPoint(new Vector3(posX, GameConfiguration.Instance.Coin.CoinPrefab.transform.position.y, startZ));
             }
             else
             {
                 // Points after the first are spread evenly from DistanceStart to DistanceFinish;
                 // example: 3 turns gives factors 0.5 and 1.
-                pathData.AddPoint(new Vector3(posX, GameConfiguration.Instance.Coin.CoinPrefab.transform.position.y + DeltaYPos, Mathf.Lerp(num, num2, (float)i / (value - 1))));
+                pathData.AddPoint(new Vector3(posX, GameConfiguration.Instance.Coin.CoinPrefab.transform.position.y + DeltaYPos, Mathf.Lerp(startZ, finishZ, (float)i / (turnCount - 1))));
             }
         }
 
-        int value2 = GameConfiguration.Instance.NewLevelData.CoinSpawn.Count.Value;
-        for (int j = 0; j < value2; j++)
+        int coinCount = GameConfiguration.Instance.NewLevelData.CoinSpawn.Count.Value;
+        for (int j = 0; j < coinCount; j++)
         {
-            GameObject objectForType =
-                MKSingletonMB<MKObjectPool>.Instance.GetObjectForType(GameConfiguration.Instance.Coin.CoinPrefab,
+            GameObject coin =
+                MKObjectPool.Instance.GetObjectForType(GameConfiguration.Instance.Coin.CoinPrefab,
                     transform);
-            objectForType.transform.position =
-                pathData.GetPoint((float)j / (value2 - 1) * pathData.Distance);
-            objectForType.SetActive(true);
-            objectForType.transform.DOMove(new Vector3(objectForType.transform.position.x, GameConfiguration.Instance.Coin.CoinPrefab.transform.position.y,
-                objectForType.transform.position.z), TimeAnimation);
+            coin.transform.position =
+                pathData.GetPoint((float)j / (coinCount - 1) * pathData.Distance);
+            coin.SetActive(true);
+            coin.transform.DOMove(new Vector3(coin.transform.position.x, GameConfiguration.Instance.Coin.CoinPrefab.transform.position.y,
+                coin.transform.position.z), TimeAnimation);
         }
     }
 }
