@@ -42,7 +42,7 @@ public class DistanceDestroyer : MonoBehaviour
                 m_CheckFrameNow = 99999;//Чтобы не было дальнейших вызовов апдейта
                 if (ToPool)
                 {
-                    MKSingletonMB<MKObjectPool>.Instance.PoolObject(gameObject);
+                    MKObjectPool.Instance.PoolObject(gameObject);
                 }
                 else
                 {

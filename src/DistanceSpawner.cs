@@ -30,8 +30,8 @@ public class DistanceSpawner : MonoBehaviour
 	/// </summary>
 	public void Init()
 	{
-		base.transform.RemoveAllChild();
-		m_SpawnPosition = base.transform.position;
+		transform.RemoveAllChild();
+		m_SpawnPosition = transform.position;
 		for (int i = 0; i < 10; i++)
 		{
 			Update();
@@ -45,8 +45,8 @@ public class DistanceSpawner : MonoBehaviour
 		if (!(m_SpawnPosition.z >= SnakeSpawn.Snake.position.z + SnakeSpawn.DeltaPositionSpawn))
 		{
 			m_SpawnPosition.z += DeltaSpawnZ.Value;
-			m_SpawnPosition.x = Random.Range(0f - MaxXSpawn, MaxXSpawn);
-			Object.Instantiate(GameObjectPrefab, m_SpawnPosition, Quaternion.identity, base.transform);
+			m_SpawnPosition.x = Random.Range(-MaxXSpawn, MaxXSpawn);
+			Instantiate(GameObjectPrefab, m_SpawnPosition, Quaternion.identity, transform);
 		}
 	}
 }
