@@ -16,6 +16,6 @@ public class ButtonBase : MonoBehaviour
 
     public virtual void Down()
     {
-        MKSingletonMB<MKAudioManager>.Instance.PlayButton();
+        MKAudioManager.Instance.PlayButton();
     }
 }

@@ -46,28 +46,28 @@ public class ButtonClaim : ButtonBase
                 // possible place.
                 m_CoinsEarn = GameConfiguration.Instance.PlaceData
                     .Prizes[m_PlayerPlaceInfo.PlaceInfo.Place];
-                int num = claimAnimation.Count.Value;
-                int num2 = m_CoinsEarn / num;
+                int batchCount = claimAnimation.Count.Value;
+                int coinsPerBatch = m_CoinsEarn / batchCount;
                 // When the prize is smaller than the batch count, a single batch carries the whole
                 // prize.
-                if (num2 == 0)
+                if (coinsPerBatch == 0)
                 {
-                    num = 1;
+                    batchCount = 1;
                 }
 
-                float num3 = 0f;
-                for (int i = 0; i < num - 1; i++)
+                float delay = 0f;
+                for (int i = 0; i < batchCount - 1; i++)
                 {
-                    num3 += claimAnimation.Delay.Value;
-                    StartCoroutine(createCoinCoroutine(num3, num2));
+                    delay += claimAnimation.Delay.Value;
+                    StartCoroutine(createCoinCoroutine(delay, coinsPerBatch));
                 }
 
-                num3 += claimAnimation.Delay.Value;
+                delay += claimAnimation.Delay.Value;
                 // The last batch takes the remainder; example: prize 10 over 3 batches gives 3, 3
                 // and 4.
-                StartCoroutine(createCoinCoroutine(num3, m_CoinsEarn - num2 * (num - 1)));
+                StartCoroutine(createCoinCoroutine(delay, m_CoinsEarn - coinsPerBatch * (batchCount - 1)));
                 // The restart waits until the last coin is out plus DelayToRestart.
-                StartCoroutine(finishCoroutine(num3 + claimAnimation.DelayToRestart));
+                StartCoroutine(finishCoroutine(delay + claimAnimation.DelayToRestart));
             }
             else
             {
@@ -85,15 +85,15 @@ public class ButtonClaim : ButtonBase
     {
         yield return new WaitForSeconds(i_Delay);
         // Skips the coin if the prize row's centre is gone, so the shown total may not reach zero.
-        if (!(m_PlayerPlaceInfo.CoinCentre == null))
+        if (m_PlayerPlaceInfo.CoinCentre != null)
         {
             m_CoinsEarn -= i_CoinCount;
             updateCoinsText();
-            GameObject obj = Instantiate(GameConfiguration.Instance.GameOverCanvasData.ClaimAnimation.CoinPrefab, m_PlayerPlaceInfo.CoinCentre.position, Quaternion.identity,
+            GameObject coin = Instantiate(GameConfiguration.Instance.GameOverCanvasData.ClaimAnimation.CoinPrefab, m_PlayerPlaceInfo.CoinCentre.position, Quaternion.identity,
                 GameConfiguration.Instance.GameMenuCanvasData.CoinGui);
-            obj.transform.localScale = Vector3.one;
-            obj.transform.localRotation = Quaternion.identity;
-            obj.GetComponent<CoinClaim>().CoinCost = i_CoinCount;
+            coin.transform.localScale = Vector3.one;
+            coin.transform.localRotation = Quaternion.identity;
+            coin.GetComponent<CoinClaim>().CoinCost = i_CoinCount;
         }
     }
 

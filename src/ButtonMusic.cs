@@ -5,9 +5,8 @@ public class ButtonMusic : ButtonAudioBase
     /// </summary>
     public override void Down()
     {
-        MKSingletonMB<MKAudioManager>.Instance.IsMusicMute =
-            !MKSingletonMB<MKAudioManager>.Instance.IsMusicMute;
-        updateState(MKSingletonMB<MKAudioManager>.Instance.IsMusicMute);
+        MKAudioManager.Instance.IsMusicMute = !MKAudioManager.Instance.IsMusicMute;
+        updateState(MKAudioManager.Instance.IsMusicMute);
         UserDataManager.Instance.ButtonClick("ButtonMusic");
         base.Down();
     }
@@ -17,6 +16,6 @@ public class ButtonMusic : ButtonAudioBase
     /// </summary>
     protected override void updateState(bool i_IsMute)
     {
-        base.updateState(MKSingletonMB<MKAudioManager>.Instance.IsMusicMute);
+        base.updateState(MKAudioManager.Instance.IsMusicMute);
     }
 }

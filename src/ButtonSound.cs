@@ -5,9 +5,8 @@ public class ButtonSound : ButtonAudioBase
     /// </summary>
     public override void Down()
     {
-        MKSingletonMB<MKAudioManager>.Instance.IsSoundMute =
-            !MKSingletonMB<MKAudioManager>.Instance.IsSoundMute;
-        updateState(MKSingletonMB<MKAudioManager>.Instance.IsSoundMute);
+        MKAudioManager.Instance.IsSoundMute = !MKAudioManager.Instance.IsSoundMute;
+        updateState(MKAudioManager.Instance.IsSoundMute);
         UserDataManager.Instance.ButtonClick("ButtonSound");
         base.Down();
     }
@@ -17,6 +16,6 @@ public class ButtonSound : ButtonAudioBase
     /// </summary>
     protected override void updateState(bool i_IsMute)
     {
-        base.updateState(MKSingletonMB<MKAudioManager>.Instance.IsSoundMute);
+        base.updateState(MKAudioManager.Instance.IsSoundMute);
     }
 }
