@@ -16,29 +16,29 @@ public class TweenFade : TweenBase
     {
         // The callback is not passed to the base; it is attached later through InitTweenFinish.
         base.StartTween();
-        Image component = GetComponent<Image>();
-        SpriteRenderer component2 = GetComponent<SpriteRenderer>();
+        Image image = GetComponent<Image>();
+        SpriteRenderer spriteRenderer = GetComponent<SpriteRenderer>();
         if (FadeBegin.IsWork)
         {
-            if (component != null)
+            if (image != null)
             {
-                component.color = new Color(component.color.r, component.color.g, component.color.b, FadeBegin.Fade);
+                image.color = new Color(image.color.r, image.color.g, image.color.b, FadeBegin.Fade);
             }
 
-            if (component2 != null)
+            if (spriteRenderer != null)
             {
-                component2.color = new Color(component2.color.r, component2.color.g, component2.color.b,
+                spriteRenderer.color = new Color(spriteRenderer.color.r, spriteRenderer.color.g, spriteRenderer.color.b,
                     FadeBegin.Fade);
             }
         }
 
-        if (component != null)
+        if (image != null)
         {
-            m_Tweener = component.DOFade(FadeEnd, Duration);
+            m_Tweener = image.DOFade(FadeEnd, Duration);
         }
-        else if (component2 != null)
+        else if (spriteRenderer != null)
         {
-            m_Tweener = component2.DOFade(FadeEnd, Duration);
+            m_Tweener = spriteRenderer.DOFade(FadeEnd, Duration);
         }
 
         // With neither component present no tween is made and the callback never fires.

@@ -14,21 +14,21 @@ public class TweenMove : TweenBase
     public override void StartTween(TweenCallback i_CompleteCallback = null)
     {
         base.StartTween();
-        RectTransform component = gameObject.GetComponent<RectTransform>();
+        RectTransform rectTransform = gameObject.GetComponent<RectTransform>();
         if (TweenMoveBegin.IsWork)
         {
-            if (component == null)
+            if (rectTransform == null)
             {
                 transform.localPosition = TweenMoveBegin.Position;
             }
             else
             {
-                component.anchoredPosition =
+                rectTransform.anchoredPosition =
                     new Vector2(TweenMoveBegin.Position.x, TweenMoveBegin.Position.y);
             }
         }
 
-        if (component == null)
+        if (rectTransform == null)
         {
             // For a plain transform Position is relative to the current local position, not an
             // absolute target.
@@ -36,7 +36,7 @@ public class TweenMove : TweenBase
         }
         else
         {
-            m_Tweener = component.DOAnchorPos(Position, Duration);
+            m_Tweener = rectTransform.DOAnchorPos(Position, Duration);
         }
 
         InitTweenFinish(i_CompleteCallback);

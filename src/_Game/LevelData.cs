@@ -221,7 +221,7 @@ namespace _Game
 
             // Example: A at level 5, B at level 10 and a current level of 7 give 0.4.
             float l_Progress = (float)(Level - i_DifficultDataA.LevelId) /
-                (float)(i_DifficultDataB.LevelId - i_DifficultDataA.LevelId);
+                (i_DifficultDataB.LevelId - i_DifficultDataA.LevelId);
 
             m_DifficultCurrent.Distance = Mathf.Lerp(i_DifficultDataA.Distance, i_DifficultDataB.Distance, l_Progress);
             m_DifficultCurrent.Velocity.Min = Mathf.Lerp(i_DifficultDataA.Velocity.Min, i_DifficultDataB.Velocity.Min, l_Progress);
