@@ -15,7 +15,7 @@ public class MediatorSDK: IMediator
     /// </summary>
     int m_TryShowInterstitialCounter;
 
-    private ManagersGlobal m_Managers => Singleton<Managers>.Instance?.Global;
+    private ManagersGlobal m_Managers => Managers.Instance?.Global;
 
     #region IMediator
     public void RateUs(bool i_IsRateUs)
@@ -68,11 +68,11 @@ public class MediatorSDK: IMediator
     }
     public void ShowRewardVideo(string i_Reward, Action<string> i_Callback)
     {
-        if (Singleton<Managers>.Instance == null ||
-            Singleton<Managers>.Instance.Global == null ||
-            Singleton<Managers>.Instance.Global.Ads == null)
+        if (Managers.Instance == null ||
+            Managers.Instance.Global == null ||
+            Managers.Instance.Global.Ads == null)
         {
-            m_Managers?.Analytics.LogEvent("TroubleShoot", $"ManagersInstance: {Singleton<Managers>.Instance != null} Global: {Singleton<Managers>.Instance.Global != null} Global: {Singleton<Managers>.Instance.Global.Ads != null}", "None", 0);
+            m_Managers?.Analytics.LogEvent("TroubleShoot", $"ManagersInstance: {Managers.Instance != null} Global: {Managers.Instance.Global != null} Global: {Managers.Instance.Global.Ads != null}", "None", 0);
             return;
         }
         UserDataManager.Instance.VideoadsShow(i_Reward);
@@ -91,11 +91,11 @@ public class MediatorSDK: IMediator
 
     void showGameOverInterstitial()
     {
-        if (Singleton<Managers>.Instance == null ||
-            Singleton<Managers>.Instance.Global == null ||
-            Singleton<Managers>.Instance.Global.Ads == null)
+        if (Managers.Instance == null ||
+            Managers.Instance.Global == null ||
+            Managers.Instance.Global.Ads == null)
         {
-            m_Managers?.Analytics.LogEvent("TroubleShoot", $"ManagersInstance: {Singleton<Managers>.Instance != null} Global: {Singleton<Managers>.Instance.Global != null} Global: {Singleton<Managers>.Instance.Global.Ads != null}", "None", 0);
+            m_Managers?.Analytics.LogEvent("TroubleShoot", $"ManagersInstance: {Managers.Instance != null} Global: {Managers.Instance.Global != null} Global: {Managers.Instance.Global.Ads != null}", "None", 0);
         }
         var remoteSettings = m_Managers?.RemoteSettings;
         var adsManager = m_Managers?.Ads;

@@ -64,7 +64,7 @@ public class GameManagerBase : LifeCycleAttacher, IInitializationEvents, IGameLo
             // Tweens are killed before the reset so none keep animating objects the reset
             // restores.
             DOTween.KillAll();
-            Singleton<LifeCycleManager>.Instance.OnCoreLoop_Reset();
+            LifeCycleManager.Instance.OnCoreLoop_Reset();
         }
     }
 
@@ -101,20 +101,20 @@ public class GameManagerBase : LifeCycleAttacher, IInitializationEvents, IGameLo
     public virtual void OnGame_ModeSelection(eGameMode i_GameMode)
     {
         GameMode = i_GameMode;
-        Singleton<LifeCycleManager>.Instance.OnGame_ModeSelection(i_GameMode);
+        LifeCycleManager.Instance.OnGame_ModeSelection(i_GameMode);
 
     }
 
     public virtual void OnGame_Start()
     {
         GameState = eGameState.Playing;
-        Singleton<LifeCycleManager>.Instance.OnGame_Start();
+        LifeCycleManager.Instance.OnGame_Start();
 
     }
     public virtual void OnGame_Reset()
     {
         GameState = eGameState.Idle;
-        Singleton<LifeCycleManager>.Instance.OnGame_Reset();
+        LifeCycleManager.Instance.OnGame_Reset();
         // The count is cleared after listeners are notified, so during OnGame_Reset they still see
         // the old value.
         CurrContinuesAmount = 0;
@@ -127,7 +127,7 @@ public class GameManagerBase : LifeCycleAttacher, IInitializationEvents, IGameLo
         {
             GameState = eGameState.Paused;
         }
-        Singleton<LifeCycleManager>.Instance.OnGame_Pause();
+        LifeCycleManager.Instance.OnGame_Pause();
     }
 
     public virtual void OnGame_UnPause()
@@ -136,7 +136,7 @@ public class GameManagerBase : LifeCycleAttacher, IInitializationEvents, IGameLo
         {
             GameState = eGameState.Playing;
         }
-        Singleton<LifeCycleManager>.Instance.OnGame_UnPause();
+        LifeCycleManager.Instance.OnGame_UnPause();
 
     }
 
@@ -149,13 +149,13 @@ public class GameManagerBase : LifeCycleAttacher, IInitializationEvents, IGameLo
             CurrContinuesAmount++;
         }
         GameState = eGameState.Playing;
-        Singleton<LifeCycleManager>.Instance.OnGame_Continue();
+        LifeCycleManager.Instance.OnGame_Continue();
     }
 
     public virtual void OnGame_OnGamePreOver()
     {
         GameState = eGameState.GamePreOver;
-        Singleton<LifeCycleManager>.Instance.OnGame_OnGamePreOver();
+        LifeCycleManager.Instance.OnGame_OnGamePreOver();
     }
 
     public virtual void OnGame_OnGameOver()
@@ -165,7 +165,7 @@ public class GameManagerBase : LifeCycleAttacher, IInitializationEvents, IGameLo
         this.StorageManager.StorageData.SessionAttempts++;
         this.StorageManager.StorageData.TotalSessionAttempts++;
         GameState = eGameState.GameOver;
-        Singleton<LifeCycleManager>.Instance.OnGame_OnGameOver();
+        LifeCycleManager.Instance.OnGame_OnGameOver();
 
     }
     #endregion

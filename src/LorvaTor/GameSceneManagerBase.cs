@@ -43,7 +43,7 @@ namespace LorvaTor
             if (!IsOnlySimulateLoad)
                 LoadMainScene();
             else
-                Singleton<LifeCycleManager>.Instance.OnInit_Init();
+                LifeCycleManager.Instance.OnInit_Init();
         }
 
         #region Scene Loading
@@ -71,7 +71,7 @@ namespace LorvaTor
             // Making it active before OnInit_Init means objects created during init go into the
             // main scene.
             SceneManager.SetActiveScene(SceneManager.GetSceneByName(MainScene));
-            Singleton<LifeCycleManager>.Instance.OnInit_Init();
+            LifeCycleManager.Instance.OnInit_Init();
         }
 
         /// <summary>
@@ -85,7 +85,7 @@ namespace LorvaTor
 
         private void OnMainSceneUnloaded()
         {
-            Singleton<LifeCycleManager>.Instance.OnCoreLoop_End();
+            LifeCycleManager.Instance.OnCoreLoop_End();
         }
 
         [BoxGroup("Debug"), Button]
@@ -130,7 +130,7 @@ namespace LorvaTor
 
         public void OnScene_Loaded(Scene i_Scene, LoadSceneMode i_LoadSceneMode)
         {
-            Singleton<LifeCycleManager>.Instance.OnScene_Loaded(i_Scene, i_LoadSceneMode);
+            LifeCycleManager.Instance.OnScene_Loaded(i_Scene, i_LoadSceneMode);
         }
 
         protected void UnLoadScene(string i_SceneName, bool i_IsAsync, System.Action i_OnSceneUnLoadedCallback = null)
@@ -160,7 +160,7 @@ namespace LorvaTor
 
         public void OnScene_UnLoaded(Scene i_Scene)
         {
-            Singleton<LifeCycleManager>.Instance.OnScene_UnLoaded(i_Scene);
+            LifeCycleManager.Instance.OnScene_UnLoaded(i_Scene);
         }
 
         #endregion

@@ -21,15 +21,15 @@ namespace LorvaTor
 
         public virtual void OnEnable()
         {
-            Singleton<LifeCycleManager>.Instance?.Attach(this);
+            LifeCycleManager.Instance?.Attach(this);
         }
 
         public virtual void OnDisable()
         {
-            Singleton<LifeCycleManager>.Instance?.Detach(this);
+            LifeCycleManager.Instance?.Detach(this);
         }
 
-        ManagersGlobal m_Managers => Singleton<Managers>.Instance?.Global;
+        ManagersGlobal m_Managers => Managers.Instance?.Global;
 
         protected GameManager GameManager => m_Managers?.Game;
         protected GameSceneManager GameSceneManager => m_Managers?.Scene;

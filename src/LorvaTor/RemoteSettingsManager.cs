@@ -152,7 +152,7 @@ namespace LorvaTor
         public void OnRemote_SettingsUpdate(GameRemoteSettings i_GameRemoteSettings, RemoteSettingsUpdateState i_RemoteState)
         {
             // With no LifeCycleManager instance, the notification is dropped.
-            Singleton<LifeCycleManager>.Instance?.OnRemote_SettingsUpdate(i_GameRemoteSettings, i_RemoteState);
+            LifeCycleManager.Instance?.OnRemote_SettingsUpdate(i_GameRemoteSettings, i_RemoteState);
         }
     }
 }

@@ -223,7 +223,7 @@ public class InputManagerBase : LifeCycleAttacher, IMouseInputEvents, IKeyboardI
         }
 
         // Listeners hear of the down before internal state changes.
-        Singleton<LifeCycleManager>.Instance.OnMouse_Down(i_ObjectClicked);
+        LifeCycleManager.Instance.OnMouse_Down(i_ObjectClicked);
 
         ObjectClicked = i_ObjectClicked;
         MouseState = eMouseState.Down;
@@ -243,7 +243,7 @@ public class InputManagerBase : LifeCycleAttacher, IMouseInputEvents, IKeyboardI
             return;
         }
 
-        Singleton<LifeCycleManager>.Instance.OnMouse_Hold(i_ObjectClicked);
+        LifeCycleManager.Instance.OnMouse_Hold(i_ObjectClicked);
     }
 
     public virtual void OnMouse_Up(GameObject i_ObjectClicked)
@@ -253,7 +253,7 @@ public class InputManagerBase : LifeCycleAttacher, IMouseInputEvents, IKeyboardI
             return;
         }
 
-        Singleton<LifeCycleManager>.Instance.OnMouse_Up(i_ObjectClicked);
+        LifeCycleManager.Instance.OnMouse_Up(i_ObjectClicked);
         // An up ending a drag or a press is not counted as a click.
         if (!m_isDraging && !m_IsPressing)
         {
@@ -281,7 +281,7 @@ public class InputManagerBase : LifeCycleAttacher, IMouseInputEvents, IKeyboardI
             return;
         }
 
-        Singleton<LifeCycleManager>.Instance.OnMouse_Click(i_ObjectClicked);
+        LifeCycleManager.Instance.OnMouse_Click(i_ObjectClicked);
         m_NumClicks = 0;
         ObjectClicked = null;
     }
@@ -293,7 +293,7 @@ public class InputManagerBase : LifeCycleAttacher, IMouseInputEvents, IKeyboardI
             return;
         }
 
-        Singleton<LifeCycleManager>.Instance.OnMouse_DoubleClick(i_ObjectClicked);
+        LifeCycleManager.Instance.OnMouse_DoubleClick(i_ObjectClicked);
         m_NumClicks = 0;
         ObjectClicked = null;
     }
@@ -305,7 +305,7 @@ public class InputManagerBase : LifeCycleAttacher, IMouseInputEvents, IKeyboardI
             return;
         }
 
-        Singleton<LifeCycleManager>.Instance.OnMouse_Press(i_ObjectClicked);
+        LifeCycleManager.Instance.OnMouse_Press(i_ObjectClicked);
         // The following up is then not counted, and a pending earlier tap is dropped.
         m_IsPressing = true;
         m_NumClicks = 0;
@@ -318,7 +318,7 @@ public class InputManagerBase : LifeCycleAttacher, IMouseInputEvents, IKeyboardI
             return;
         }
 
-        Singleton<LifeCycleManager>.Instance.OnMouse_Drag(i_ObjectClicked, i_DeltaVector);
+        LifeCycleManager.Instance.OnMouse_Drag(i_ObjectClicked, i_DeltaVector);
     }
 
     public virtual void OnKeyboard_KeyDown(KeyCode i_KeyCode)
@@ -328,7 +328,7 @@ public class InputManagerBase : LifeCycleAttacher, IMouseInputEvents, IKeyboardI
             return;
         }
 
-        Singleton<LifeCycleManager>.Instance.OnKeyboard_KeyDown(i_KeyCode);
+        LifeCycleManager.Instance.OnKeyboard_KeyDown(i_KeyCode);
     }
 
     public virtual void OnKeyboard_KeyHold(KeyCode i_KeyCode)
@@ -338,7 +338,7 @@ public class InputManagerBase : LifeCycleAttacher, IMouseInputEvents, IKeyboardI
             return;
         }
 
-        Singleton<LifeCycleManager>.Instance.OnKeyboard_KeyHold(i_KeyCode);
+        LifeCycleManager.Instance.OnKeyboard_KeyHold(i_KeyCode);
     }
 
     public virtual void OnKeyboard_KeyUp(KeyCode i_KeyCode)
@@ -348,7 +348,7 @@ public class InputManagerBase : LifeCycleAttacher, IMouseInputEvents, IKeyboardI
             return;
         }
 
-        Singleton<LifeCycleManager>.Instance.OnKeyboard_KeyUp(i_KeyCode);
+        LifeCycleManager.Instance.OnKeyboard_KeyUp(i_KeyCode);
     }
 }
 }

@@ -97,19 +97,19 @@ namespace LorvaTor
 
             m_StorageData = storageData ?? new StorageData();
             m_StorageData.m_OnValueChanged = onDataValueChanged;
-            Singleton<LifeCycleManager>.Instance?.OnStorage_DataLoaded(m_StorageData);
+            LifeCycleManager.Instance?.OnStorage_DataLoaded(m_StorageData);
         }
 
         public void Save()
         {
             PlayerPrefs.SetString(PlayerPrefsKey, JsonSerializer.Serialize(StorageData));
-            Singleton<LifeCycleManager>.Instance?.OnStorage_DataSaved();
+            LifeCycleManager.Instance?.OnStorage_DataSaved();
         }
 
         void onDataValueChanged()
         {
             Save();
-            Singleton<LifeCycleManager>.Instance?.OnStorage_DataValueChanged(m_StorageData);
+            LifeCycleManager.Instance?.OnStorage_DataValueChanged(m_StorageData);
         }
 
         public virtual void OnInit_AppLaunch()
