@@ -58,7 +58,7 @@ public class HeyZapMediation
         {
             // Copies the values to a list first so a listener that edits the dictionary does not
             // break the loop.
-            m_OnBannerStateChange.Values.ToList().ForEachIfNotNull((item) => item.InvokeSafe(i_IsShown));
+            m_OnBannerStateChange.Values.ToList().ForEachIfNotNull((listener) => listener.InvokeSafe(i_IsShown));
         }
     }
 

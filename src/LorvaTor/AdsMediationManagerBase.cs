@@ -71,18 +71,18 @@ namespace LorvaTor
                 m_IsInit = true;
 
                 // A remote id of zero means unset, so the locally configured id is used instead.
-                string UnityIDAndroid = m_GameRemoteSettings.UnityIdAndroid != 0 ?
+                string unityIdAndroid = m_GameRemoteSettings.UnityIdAndroid != 0 ?
                                         m_GameRemoteSettings.UnityIdAndroid.ToString() :
                                         GlobalConfig<GameSettings>.Instance.AdsMediation.UnityIDAndroid;
 
-                string UnityIDIOS = m_GameRemoteSettings.UnityIdIOS != 0 ?
+                string unityIdIOS = m_GameRemoteSettings.UnityIdIOS != 0 ?
                                     m_GameRemoteSettings.UnityIdIOS.ToString() :
                                     GlobalConfig<GameSettings>.Instance.AdsMediation.UnityIDIOS;
 
                 // Passed by ref, but the mediation stores the same dictionary instance, so entries
                 // added here later are still notified.
                 HeyZapMediation.Init(ref OnBannerStateChange);
-                UnityVideo.Init(UnityIDAndroid, UnityIDIOS, "rewardedVideo");
+                UnityVideo.Init(unityIdAndroid, unityIdIOS, "rewardedVideo");
                 OnAdsMediationInitialized();
 
                 // Banner and launch interstitial wait 1.5 seconds after init rather than firing at
@@ -168,19 +168,19 @@ namespace LorvaTor
             // muted stay muted after the video.
             AudioSource[] audioSources = FindObjectsOfType<AudioSource>().Where(x => x.isPlaying && !x.mute).ToArray();
 
-            Action i_RewardVideoStartAudio = () => {
-                foreach (AudioSource item in audioSources)
+            Action startWithAudioMuted = () => {
+                foreach (AudioSource audioSource in audioSources)
                 {
-                    item.mute = true;
+                    audioSource.mute = true;
                 }
 
                 i_RewardVideoStart.InvokeSafe();
             };
 
-            Action i_RewardVideoEndAudio = () => {
-                foreach (AudioSource item in audioSources)
+            Action endWithAudioRestored = () => {
+                foreach (AudioSource audioSource in audioSources)
                 {
-                    item.mute = false;
+                    audioSource.mute = false;
                 }
 
 
@@ -191,9 +191,9 @@ namespace LorvaTor
             // as network.
             if (Application.isEditor)
             {
-                i_RewardVideoStartAudio.InvokeSafe();
+                startWithAudioMuted.InvokeSafe();
                 i_RewardVideoSuccess.InvokeSafe("None");
-                i_RewardVideoEndAudio.InvokeSafe();
+                endWithAudioRestored.InvokeSafe();
                 return;
             }
 
@@ -203,11 +203,11 @@ namespace LorvaTor
             {
                 if (HeyZapMediation.IsRewardVideoAvailable())
                 {
-                    HeyZapMediation.ShowRewardVideo(i_RewardVideoSuccess, i_RewardVideoStartAudio, i_RewardVideoEndAudio);
+                    HeyZapMediation.ShowRewardVideo(i_RewardVideoSuccess, startWithAudioMuted, endWithAudioRestored);
                 }
                 else if (UnityVideo.IsRewardVideoAvailable())
                 {
-                    UnityVideo.ShowReward(i_RewardVideoSuccess, i_RewardVideoStartAudio, i_RewardVideoEndAudio);
+                    UnityVideo.ShowReward(i_RewardVideoSuccess, startWithAudioMuted, endWithAudioRestored);
                 }
                 else
                 {

@@ -107,10 +107,10 @@ namespace LorvaTor
 
             if (i_IsAsync)
             {
-                var ao = SceneManager.LoadSceneAsync(i_SceneName, i_LoadSceneMode);
+                var loadOperation = SceneManager.LoadSceneAsync(i_SceneName, i_LoadSceneMode);
 
                 // Wait until the asynchronous scene fully loads
-                while (!ao.isDone)
+                while (!loadOperation.isDone)
                 {
                     yield return null;
                 }
@@ -142,12 +142,12 @@ namespace LorvaTor
         {
             // The unload starts in both modes, but only async mode waits for isDone. In sync mode,
             // OnScene_UnLoaded and the callback run in the same frame.
-            var ao = SceneManager.UnloadSceneAsync(i_SceneName);
+            var unloadOperation = SceneManager.UnloadSceneAsync(i_SceneName);
 
             // Wait until the asynchronous scene fully unloads
             if (i_IsAsync)
             {
-                while (!ao.isDone)
+                while (!unloadOperation.isDone)
                 {
                     yield return null;
                 }

@@ -160,8 +160,8 @@ namespace LorvaTor
         protected T FindChildComponent<T>(string i_ChildName) where T : Component
         {
             Transform child = transform.FindDeepChild(i_ChildName);
-            T component = child != null ? child.GetComponent<T>() : null;
-            return component == null ? null : component;
+            T childComponent = child != null ? child.GetComponent<T>() : null;
+            return childComponent == null ? null : childComponent;
         }
 
         public virtual void OnCoreLoop_Awake()
