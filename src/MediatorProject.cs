@@ -30,8 +30,8 @@ public class MediatorProject : IMediator
         // the old level.
         DOTween.KillAll(false);
         // Needs a GameManager in the loaded scene; if none is found the next line throws.
-        var gm = (GameManager)UnityEngine.Object.FindObjectOfType(typeof(GameManager));
-        gm.RestartGame();
+        var gameManager = (GameManager)UnityEngine.Object.FindObjectOfType(typeof(GameManager));
+        gameManager.RestartGame();
     }
 
     public void ShowFullAds()

@@ -89,10 +89,10 @@ public class Screen_Pause : MenuScreenBase, IStorageEvents
 			return;
 		}
 
-		int randomNumber = Random.Range(0, GameSettings.Instance.About.PelteNixList.Count);
-		setStoreButton(StoreButton, randomNumber, StoreImage);
-		randomNumber = (randomNumber + 1) % GameSettings.Instance.About.PelteNixList.Count;
-		setStoreButton(StoreButton2, randomNumber, StoreImage2);
+		int appIndex = Random.Range(0, GameSettings.Instance.About.PelteNixList.Count);
+		setStoreButton(StoreButton, appIndex, StoreImage);
+		appIndex = (appIndex + 1) % GameSettings.Instance.About.PelteNixList.Count;
+		setStoreButton(StoreButton2, appIndex, StoreImage2);
 	}
 
 	/// <summary>

@@ -93,9 +93,7 @@ public class UnityVideo
 
 	public bool IsRewardVideoAvailable()
 	{
-		bool _isAvailable = false;
 		// Requires both initialisation and a ready ad; false until the SDK finishes initialising.
-		_isAvailable = Advertisement.isInitialized && Advertisement.IsReady(m_PlacementId);
-		return _isAvailable;
+		return Advertisement.isInitialized && Advertisement.IsReady(m_PlacementId);
 	}
 }

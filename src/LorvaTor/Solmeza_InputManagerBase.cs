@@ -172,7 +172,7 @@ public class InputManagerBase : LifeCycleAttacher, IMouseInputEvents, IKeyboardI
     {
         m_DraggedVector = (Vector2) Input.mousePosition - m_MouseDownPos;
         m_DeltaDragVector = (Vector2) Input.mousePosition - m_MouseLastPos;
-        m_MouseLastPos = (Vector2) Input.mousePosition;
+        m_MouseLastPos = Input.mousePosition;
 
         // Per-frame movement below MinDistanceToDeltaDrag for longer than TimeToPressAfterDrag
         // turns a drag back into a press. Larger movement starts a drag, and DistanceToStartDrag
