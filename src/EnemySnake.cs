@@ -294,7 +294,6 @@ public class EnemySnake : Snake
 		m_Player01Speed.IsWork = false;
 
 		float timeNow = 0;
-		float kof = VelocityZ.Kof;
 
 		float time = 0.05f;
 

@@ -19,7 +19,7 @@ public class HeyZapMediation
     private string m_Network = "None";
 
     [ShowInInspector]
-    public string PublisherId => GlobalConfig<GameSettings>.Instance.AdsMediation.HeyZapID;
+    public string PublisherId => GameSettings.Instance.AdsMediation.HeyZapID;
 
     public bool GDPRConsent = true;
 
@@ -137,9 +137,6 @@ public class HeyZapMediation
             {
                 Managers.Instance.Global.Analytics.LogEvent("Ads-NoFill", "HeyZap Interstitial NoFill", m_Network);
             }
-        }
-        else
-        {
         }
     }
 

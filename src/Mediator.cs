@@ -9,7 +9,7 @@ public static class Mediator
         {
             // Outside the editor the SDK mediator is always chosen; the editor follows the game
             // settings flag.
-            m_IsMediatorSDKEnabled = !Application.isEditor || GlobalConfig<GameSettings>.Instance.General.IsMediatorSDKEnabled;
+            m_IsMediatorSDKEnabled = !Application.isEditor || GameSettings.Instance.General.IsMediatorSDKEnabled;
             // Only the first access picks the mediator; changing the settings flag later in the
             // same run has no effect.
             if (_Mediator == null)

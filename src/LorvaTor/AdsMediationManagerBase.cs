@@ -73,11 +73,11 @@ namespace LorvaTor
                 // A remote id of zero means unset, so the locally configured id is used instead.
                 string unityIdAndroid = m_GameRemoteSettings.UnityIdAndroid != 0 ?
                                         m_GameRemoteSettings.UnityIdAndroid.ToString() :
-                                        GlobalConfig<GameSettings>.Instance.AdsMediation.UnityIDAndroid;
+                                        GameSettings.Instance.AdsMediation.UnityIDAndroid;
 
                 string unityIdIOS = m_GameRemoteSettings.UnityIdIOS != 0 ?
                                     m_GameRemoteSettings.UnityIdIOS.ToString() :
-                                    GlobalConfig<GameSettings>.Instance.AdsMediation.UnityIDIOS;
+                                    GameSettings.Instance.AdsMediation.UnityIDIOS;
 
                 // Passed by ref, but the mediation stores the same dictionary instance, so entries
                 // added here later are still notified.
@@ -88,9 +88,6 @@ namespace LorvaTor
                 // Banner and launch interstitial wait 1.5 seconds after init rather than firing at
                 // once.
                 Invoke("LateStart", 1.5f);
-            }
-            else
-            {
             }
         }
 
@@ -125,9 +122,6 @@ namespace LorvaTor
             {
                 HeyZapMediation.ShowBanner();
             }
-            else
-            {
-            }
         }
 
         public void HideBanner()
@@ -151,9 +145,6 @@ namespace LorvaTor
                 {
                     m_IsInterstitialWaitingToShow = true;
                 }
-            }
-            else
-            {
             }
         }
 
@@ -214,9 +205,6 @@ namespace LorvaTor
                     AnalyticsManager.LogEvent("Ads-NoFill", "HeyZap + UnityAds RewardVideo NoFill");
                 }
             }
-            else
-            {
-            }
 
         }
 
@@ -255,9 +243,6 @@ namespace LorvaTor
                     DebugButtons.SetActive(true);
                     m_TestSuiteDebugCounterClick = 0;
                     AnalyticsManager.LogEvent("Test", "ShowingAdsDebugButtons");
-                }
-                else
-                {
                 }
             }
         }

@@ -34,7 +34,7 @@ namespace LorvaTor
             {
                 // Read from GameSettings on every access. A null or empty value stops
                 // LoadMainScene and logs a critical event.
-                return GlobalConfig<GameSettings>.Instance.SceneSelection.AdditiveScene;
+                return GameSettings.Instance.SceneSelection.AdditiveScene;
             }
         }
 
