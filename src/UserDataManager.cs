@@ -25,7 +25,7 @@ public class UserDataManager
     private float m_SessionDuration;
     private float m_TotalTime;
     private float m_PlayTime;
-    private int m_SaveData;
+    private int m_FramesSinceSave;
     private bool m_VideoAdsShow;
     private bool m_FullAdsShow;
 
@@ -121,9 +121,9 @@ public class UserDataManager
     {
         get
         {
-            if (UserDataManager.s_Instance == null)
-                UserDataManager.s_Instance = new UserDataManager();
-            return UserDataManager.s_Instance;
+            if (s_Instance == null)
+                s_Instance = new UserDataManager();
+            return s_Instance;
         }
     }
 
@@ -147,10 +147,10 @@ public class UserDataManager
 
         // Counts frames, not seconds: at 60 fps the totals are written about once a second, and
         // anything after the last write is lost on quit.
-        m_SaveData++;
-        if (m_SaveData >= 60)
+        m_FramesSinceSave++;
+        if (m_FramesSinceSave >= 60)
         {
-            m_SaveData = 0;
+            m_FramesSinceSave = 0;
             PlayerPrefs.SetInt(s_PlayerPrefTotalTime, TotalTime);
             PlayerPrefs.SetInt(s_PlayerPrefPlayTime, PlayTime);
         }
